@@ -1,0 +1,8 @@
+/// <summary>
+/// Picks which decal to show on a building.
+/// </summary>
+public enum BuildingDecalType
+{
+    Upgrade,
+    Ruins
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// A power plant with no behaviour of its own.
+/// </summary>
+public class BuildingPowerSolarScript : BuildingPowerPlantScript 
+{
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds the label reference that CreditsManager fills in.
+/// </summary>
+public class CreditLabelControl : MonoBehaviour {
+
+	public UILabel MyLabel;
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members, so it adds no behaviour to the object it is attached to.
+/// </summary>
+public class CurrentViewUIScript : MonoBehaviour 
+{
+}

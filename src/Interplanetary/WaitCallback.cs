@@ -1,0 +1,7 @@
+namespace Interplanetary
+{
+    /// <summary>
+    /// Takes no arguments and returns nothing.
+    /// </summary>
+    public delegate void WaitCallback();
+}

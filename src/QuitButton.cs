@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class QuitButton : MonoBehaviour
+{
+	void OnClick()
+	{
+		Application.Quit();
+	}
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Picks how images are trimmed before packing.
+/// </summary>
+public enum SGT_PackerTrim
+{
+	None,
+	Transparent,
+	Colour,
+	Auto
+}

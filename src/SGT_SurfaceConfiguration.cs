@@ -1,0 +1,8 @@
+/// <summary>
+/// Picks the base shape of a surface.
+/// </summary>
+public enum SGT_SurfaceConfiguration
+{
+	Sphere,
+	Cube
+}
