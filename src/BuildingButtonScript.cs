@@ -165,34 +165,34 @@ public class BuildingButtonScript : MonoBehaviour {
     /// Fills the labels; costs are shown negated, so a cost of 30 reads "-30".
     /// </summary>
     private void setBuildingButtonSpecs() {
-        m_buildingName.GetComponent<BuildingButtonNameScript>().SetBuildingButtonName(buildingName);
-        gameObject.GetComponentInChildren<BuildingButtonIconScript>().SetBuildingButtonIcon(buildingIconName);
+        m_buildingName.GetComponent<GenericLabelScript>().SetLabelText(buildingName);
+        buildingIcon.GetComponent<GeneralIconScript>().ChangeSpriteName(buildingIconName);
         m_materialCost.GetComponent<BuildingButtonValueScript>().SetValue(-buildingMaterialCost);
         m_powerCost.GetComponent<BuildingButtonValueScript>().SetValue(-buildingPowerCost);
         // Only one yield is shown, picked in this order: material, power, intelligence,
         // counter-intelligence.
         if(buildingMaterialYield != 0) {
             m_myYield.GetComponent<BuildingButtonValueScript>().SetValue(buildingMaterialYield);
-            gameObject.GetComponentInChildren<BuildingButtonChooseICon>().SetYieldIcon(m_materialIcon);
+            chooseIcon.GetComponent<GeneralIconScript>().ChangeSpriteName(m_materialIcon);
         }
         else if(buildingPowerYield != 0) {
             m_myYield.GetComponent<BuildingButtonValueScript>().SetValue(buildingPowerYield);
-            gameObject.GetComponentInChildren<BuildingButtonChooseICon>().SetYieldIcon(m_energyIcon);
+            chooseIcon.GetComponent<GeneralIconScript>().ChangeSpriteName(m_energyIcon);
         }
         else if (buildingIntelligenceYield != 0 ) {
             m_myYield.GetComponent<BuildingButtonValueScript>().SetValue(buildingIntelligenceYield);
-			gameObject.GetComponentInChildren<BuildingButtonChooseICon>().SetYieldIcon(m_intelligenceIcon);
+			chooseIcon.GetComponent<GeneralIconScript>().ChangeSpriteName(m_intelligenceIcon);
         }
         else if(buildingCounterIntYield != 0) {
             m_myYield.GetComponent<BuildingButtonValueScript>().SetValue(buildingCounterIntYield);
-            gameObject.GetComponentInChildren<BuildingButtonChooseICon>().SetYieldIcon(m_counterIntIcon);  
+            chooseIcon.GetComponent<GeneralIconScript>().ChangeSpriteName(m_counterIntIcon);  
         }
         else {
 			if(buildingID.GetCategoryFromFileID() == BuildingCategory.DEFENCE) {
-				gameObject.GetComponentInChildren<BuildingButtonChooseICon>().SetYieldIcon(m_energyIcon);
+				chooseIcon.GetComponent<GeneralIconScript>().ChangeSpriteName(m_energyIcon);
 			}
 			else if(buildingID.GetCategoryFromFileID() == BuildingCategory.WEAPON) {
-				gameObject.GetComponentInChildren<BuildingButtonChooseICon>().SetYieldIcon(m_energyIcon);
+				chooseIcon.GetComponent<GeneralIconScript>().ChangeSpriteName(m_energyIcon);
 			}
             m_perUseText.GetComponent<UILabel>().text = "/use";
             m_myYield.GetComponent<BuildingButtonValueScript>().SetValue(-GUI_Manager.GetInstance().GetCurrentPlayer().GetPlayerDataHandler().GetBuildingValues(buildingID).Power_cost_use);

@@ -45,7 +45,7 @@ public class DecalDataBuildings : MonoBehaviour
 	public int GetDecalProjectorRectangleIndex()
 	{
 		int result;
-		if (this.CurrentType == BuildingDecalType.upgrade)
+		if (this.CurrentType == BuildingDecalType.Upgrade)
 		{
 			if (this.DecalVariant < 0)
 			{

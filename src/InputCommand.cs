@@ -70,6 +70,68 @@ public enum InputCommand : byte
     /// </summary>
     [EnumFileId("ZOOM_NEG_COMMAND")]
     ZOOM_NEG_COMMAND,
+
+    // The commands the game reads, each under the file ID that input_config.txt names it by.
+    [EnumFileId("camera_up")]
+    CAMERA_UP,
+    [EnumFileId("camera_left")]
+    CAMERA_LEFT,
+    [EnumFileId("camera_right")]
+    CAMERA_RIGHT,
+    [EnumFileId("camera_down")]
+    CAMERA_DOWN,
+    [EnumFileId("camera_zoom_in")]
+    CAMERA_ZOOM_IN,
+    [EnumFileId("camera_zoom_out")]
+    CAMERA_ZOOM_OUT,
+    [EnumFileId("camera_zoom_in_key")]
+    CAMERA_ZOOM_IN_KEY,
+    [EnumFileId("camera_zoom_out_key")]
+    CAMERA_ZOOM_OUT_KEY,
+    [EnumFileId("mouselook")]
+    MOUSELOOK,
+    [EnumFileId("rotate_camera_horizontal")]
+    ROTATE_CAMERA_HORIZONTAL,
+    [EnumFileId("rotate_camera_vertical")]
+    ROTATE_CAMERA_VERTICAL,
+    [EnumFileId("goto_build_view")]
+    BUILD_VIEW,
+    [EnumFileId("goto_intelligence_view")]
+    INTELLIGENCE_VIEW,
+    [EnumFileId("goto_over_view")]
+    OVER_VIEW,
+    [EnumFileId("goto_targeting_view")]
+    TARGETING_VIEW,
+    [EnumFileId("goto_tech_tree_view")]
+    TECH_TREE_VIEW,
+    [EnumFileId("open_pause_menu")]
+    MENU,
+    [EnumFileId("toggle_GUI")]
+    TOGGLE_GUI_VISIBILITY,
+    [EnumFileId("toggle_debug_camera")]
+    TOGGLE_DEBUG_CAMERA,
+    [EnumFileId("cancel_targeting")]
+    CANCEL_TARGETING,
+    [EnumFileId("trajectory_targeting")]
+    TRAJECTORY_TARGETING,
+    [EnumFileId("planet_targeting")]
+    PLANET_TARGETING,
+    [EnumFileId("surface_targeting")]
+    SURFACE_TARGETING,
+    [EnumFileId("look_at_planet")]
+    LOOK_AT_PLANET,
+    [EnumFileId("zoom_to_planet")]
+    ZOOM_TO_PLANET,
+    [EnumFileId("select_building")]
+    SELECT_BUILDING,
+    [EnumFileId("place_building")]
+    PLACE_BUILDING,
+    [EnumFileId("clear_hovering_building")]
+    CLEAR_HOVERING_BUILDING,
+    [EnumFileId("target_last_missile_target")]
+    TARGET_LAST_MISSILE_TARGET,
+    [EnumFileId("enable_chat")]
+    ENABLE_CHAT,
 }
 
 /// <summary>

@@ -13,7 +13,7 @@ public class ViewManager
     {
         ActionView, BuildView, ColonyView, IntelligenceView,
         OptionsView, OverView, TargetingView, TechTreeView,
-        WaitingRemotePlayersView, PlayerOverView
+        WaitingRemotePlayersView, PlayerOverView, OfflineView
     }
 
     // Save current state for cheaper comparisons

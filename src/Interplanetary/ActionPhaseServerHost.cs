@@ -223,11 +223,11 @@ namespace Interplanetary {
 				}
 
 				string serializedActionPhaseDataChunksCount = JsonSerializer.SerializeToString<int>(serializedActionPhaseDataChunks.Count);
-				GameplayMessage actionPhaseDataChunksCountMessage = new GameplayMessage(MessageType.ACTION_PHASE_RESULTS_DATA, serializedActionPhaseDataChunksCount);
+				GameplayMessage actionPhaseDataChunksCountMessage = new GameplayMessage(MessageType.ACTION_PHASE_DATA, serializedActionPhaseDataChunksCount);
 				m_connection.SendMessageToAll(actionPhaseDataChunksCountMessage);
 
 				for (int i = 0; i < serializedActionPhaseDataChunks.Count; i++) {
-					GameplayMessage actionPhaseDataMessage = new GameplayMessage(MessageType.ACTION_PHASE_RESULTS_DATA, serializedActionPhaseDataChunks[i]);
+					GameplayMessage actionPhaseDataMessage = new GameplayMessage(MessageType.ACTION_PHASE_DATA, serializedActionPhaseDataChunks[i]);
 					m_connection.SendMessageToAll(actionPhaseDataMessage);
 				}
 				

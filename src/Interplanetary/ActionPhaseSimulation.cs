@@ -33,7 +33,7 @@ namespace Interplanetary
 
 		public ActionPhaseSimulation (BuildingCollection buildings)
 		{
-			Debug.Log("simulator initialization.");
+			UnityEngine.Debug.Log("simulator initialization.");
 			m_actionPhaseAge = float.MaxValue;
 			m_timeStampOfPreviousSyncUpdate = 0.0f;
 			m_timeStampOfPreviousShooting = -1.0f;

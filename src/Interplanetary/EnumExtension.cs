@@ -26,7 +26,7 @@ namespace Interplanetary
         /// Does a linear scan over every enum value and returns NONE when no file ID matches.
         /// Values with no file ID log an error during the scan.
         /// </summary>
-        public static BuildingCategory GetCategoryFromFileID(string buildingfileID)
+        public static BuildingCategory GetCategoryFromFileID(this string buildingfileID)
         {
             BuildingCategory category = BuildingCategory.NONE;
             foreach (BuildingType building in Enum.GetValues(typeof(BuildingType)))
@@ -44,7 +44,7 @@ namespace Interplanetary
         /// Returns MINE_WATER when no match is found, so an unknown ID cannot be told apart from a
         /// real MINE_WATER.
         /// </summary>
-        public static BuildingType GetTypeFromFileID(string buildingfileID)
+        public static BuildingType GetTypeFromFileID(this string buildingfileID)
         {
             BuildingType buildingType = BuildingType.MINE_WATER;
             foreach (BuildingType building in Enum.GetValues(typeof(BuildingType)))

@@ -55,7 +55,7 @@ namespace Interplanetary
             if (Environment.OSVersion.Platform == PlatformID.Unix) { saveFolderNameForStandalonePlatforms = ".NORDERIO"; }
             // Writable files go under the user's personal folder, not the install data folder. On
             // Unix a leading dot makes the folder hidden.
-            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), saveFolderNameForStandalonePlatforms);
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), saveFolderNameForStandalonePlatforms);
             folder = Path.Combine(folder, "Interplanetary");
             folder = Path.Combine(folder, folderName);
             CreateFolderIfNonexistent(folder);

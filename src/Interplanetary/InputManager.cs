@@ -245,7 +245,7 @@ namespace Interplanetary
         {
             // Written without the lock, and added to until the next reset, so several scroll
             // events in one frame sum up.
-            m_specialAxisStates[SpecialAxis.MOUSE_SCROLL] += delta;
+            m_specialAxisStates[SpecialAxis.MOUSE_WHEEL] += delta;
         }
 
         // Report mouse drag events.
@@ -258,8 +258,8 @@ namespace Interplanetary
             {
                 // Only the right button drag moves the axes. The 0.7 scale turns a 10 pixel drag
                 // into 7 units.
-                m_specialAxisStates[SpecialAxis.MOUSE_DRAG_X] += delta.x * 0.7f;
-                m_specialAxisStates[SpecialAxis.MOUSE_DRAG_Y] += delta.y * 0.7f;
+                m_specialAxisStates[SpecialAxis.MOUSE_RIGHT_DRAG_HORIZONTAL] += delta.x * 0.7f;
+                m_specialAxisStates[SpecialAxis.MOUSE_RIGHT_DRAG_VERTICAL] += delta.y * 0.7f;
             }
 
             // Any drag, even a left button drag, stops the next release from counting as a click.

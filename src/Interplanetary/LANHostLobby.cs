@@ -82,7 +82,7 @@ namespace Interplanetary
                     // Matchmaking service does not have this problem, because the session
                     // and player data in the match functions as a request to join.
                     var serializedSession = JsonSerializer.SerializeToString<SessionData>(Session.SessionData);
-                    var sessionMessage = new OutgoingNetworkMessage(MessageType.SESSION_DATA, serializedSession);
+                    var sessionMessage = new OutgoingNetworkMessage(MessageType.SESSION_UPDATE, serializedSession);
                     m_connection.SendMessage(sessionMessage, playerId);
 
                     // Send a joining notification to all the other guests. Must be done
@@ -90,7 +90,7 @@ namespace Interplanetary
                     // connect to the new guest before having the guest in their collection of
                     // connected guests.
                     var serializedJoinedPlayer = JsonSerializer.SerializeToString(player);
-                    var joiningResponse = new OutgoingNetworkMessage(MessageType.JOIN_SESSION, serializedJoinedPlayer);
+                    var joiningResponse = new OutgoingNetworkMessage(MessageType.PLAYER_JOINED, serializedJoinedPlayer);
                     m_connection.SendMessageExcludingOneClient(joiningResponse, playerId);
 
                     // Send a helper message to the new guest so it will know it has
@@ -157,6 +157,7 @@ namespace Interplanetary
         private void removePlayerFromLobby(Identifier playerId, string serializedPlayerId)
         {
             Session.RemovePlayer(playerId);
+            LobbyMessageHandler.GetCurrentLobbyErrorMessageHandler.GetCurrentPlayerListUpdater().RemovePlayerFromList(playerId);
 
             // Send a leaving notification to all the other guests.
             var responseMessage = new OutgoingNetworkMessage(MessageType.LEAVE_SESSION, serializedPlayerId);
@@ -179,7 +180,7 @@ namespace Interplanetary
 
                 if (m_readyGuestCount >= playerCountExcludingHost)
                 {
-                    var response = new OutgoingNetworkMessage(MessageType.GAME_LEVEL_READY, string.Empty);
+                    var response = new OutgoingNetworkMessage(MessageType.PERMISSION_TO_START, string.Empty);
                     m_connection.SendMessage(response);
                     
                     if (OnAllPlayersReady != null)
@@ -197,7 +198,7 @@ namespace Interplanetary
 
         public GameplayServer StartGame(BuildingCollection buildings)
         {
-            var startMessage = new OutgoingNetworkMessage(MessageType.START_SESSION, string.Empty);
+            var startMessage = new OutgoingNetworkMessage(MessageType.START_GAME, string.Empty);
             m_connection.SendMessage(startMessage);
             /* The game session has been launched, as far as the host is concerned.
              * The client related gameplay logic will be disconnected from the main process, and the gameplay
@@ -255,7 +256,7 @@ namespace Interplanetary
         public void SendSolarSystemSettingsToGuests(SolarsystemGenerationRules settings)
         {
             var message = JsonSerializer.SerializeToString<SolarsystemGenerationRules>(settings);
-            var outgoingSettingsMessage = new OutgoingNetworkMessage(MessageType.GAME_LEVEL_INITIALIZATION, message);
+            var outgoingSettingsMessage = new OutgoingNetworkMessage(MessageType.SOLAR_SYSTEM_SETTINGS, message);
             m_connection.SendMessage(outgoingSettingsMessage);
         }
 
@@ -283,7 +284,7 @@ namespace Interplanetary
             allGameStartValues.Add("project_start_values", serializedProjectStartValues);
             allGameStartValues.Add("building_upgrade_values", serializedBuildingUpgrades);
             var message = JsonSerializer.SerializeToString<Dictionary<string, string>>(allGameStartValues);
-            var outgoingSettingsMessage = new OutgoingNetworkMessage(MessageType.GAME_LEVEL_INITIALIZATION, message);
+            var outgoingSettingsMessage = new OutgoingNetworkMessage(MessageType.SOLAR_SYSTEM_SETTINGS, message);
             m_connection.SendMessage(outgoingSettingsMessage);
         }
 
@@ -304,7 +305,7 @@ namespace Interplanetary
             {
                 // First notify the server that we're leaving.
                 var serializedLocalId = JsonSerializer.SerializeToString<Identifier>(LocalPlayer.PlayerId);
-                var leaveMessage = new OutgoingNetworkMessage(MessageType.LEAVE_REQUEST, serializedLocalId);
+                var leaveMessage = new OutgoingNetworkMessage(MessageType.LEAVE_SESSION, serializedLocalId);
 
                 // Then proceed to handle host change.
                 Session.RemovePlayer(LocalPlayer.PlayerId);
@@ -322,7 +323,7 @@ namespace Interplanetary
                     {
                         var hostChangeData = new SessionHostChangeNotification(newHostId, currentHostIp.Address.GetAddressBytes());
                         var hostChangeMessage = JsonSerializer.SerializeToString<SessionHostChangeNotification>(hostChangeData);
-                        var notificationForNewSessionHost = new OutgoingNetworkMessage(MessageType.SERVER_CHANGE, hostChangeMessage);
+                        var notificationForNewSessionHost = new OutgoingNetworkMessage(MessageType.PROMOTE_TO_HOST, hostChangeMessage);
                         m_connection.SendMessage(notificationForNewSessionHost);
                     }
                 }

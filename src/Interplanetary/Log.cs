@@ -117,6 +117,9 @@ namespace Interplanetary
             mailTarget.SmtpServer = "smtp.gmail.com";
             mailTarget.EnableSsl = true;
             mailTarget.UseSystemNetMailSettings = false;
+            // Runs and tests point the report at another SMTP server: INTERPLANETARY_SMTP=host:port.
+            string[] smtpOverride = Environment.GetEnvironmentVariable("INTERPLANETARY_SMTP")?.Split(':');
+            if (smtpOverride != null) { mailTarget.SmtpServer = smtpOverride[0]; mailTarget.SmtpPort = int.Parse(smtpOverride[1]); }
 
             configuration.AddTarget("console", consoleTarget);
             configuration.AddTarget("trace", traceTarget);

@@ -29,7 +29,7 @@ namespace Interplanetary
                     UPnPForwarder.ForwardPort(m_connection.PublicPort, m_connection.PrivatePort);
                     string localPlayerId = this.m_hostId.ToString();
 
-                    var outMessage = new OutgoingNetworkMessage(MessageType.ID_REQUEST, localPlayerId);
+                    var outMessage = new OutgoingNetworkMessage(MessageType.NAT_INTRODUCTION_REQUEST, localPlayerId);
                     m_connection.SendMessage(outMessage);
                 }
                 else

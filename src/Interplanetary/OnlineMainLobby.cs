@@ -74,7 +74,9 @@ namespace Interplanetary
         public override void Connect()
         {
             m_connection.Start();
-            m_connection.InitiateConnection(LOBBY_SERVER_IP, 10100);
+            // Runs and tests point the lobby at another server: INTERPLANETARY_LOBBY_SERVER=host:port.
+            string[] lobbyServer = (System.Environment.GetEnvironmentVariable("INTERPLANETARY_LOBBY_SERVER") ?? LOBBY_SERVER_IP + ":10100").Split(':');
+            m_connection.InitiateConnection(lobbyServer[0], int.Parse(lobbyServer[1]));
         }
 
         public override void Shutdown()
@@ -107,7 +109,7 @@ namespace Interplanetary
             GameSession hostedSession = m_availableSessions.CreateNewSession(hostPlayer, sessionName, sessionPassword);
 
             string hostedSessionAsXML = JsonSerializer.SerializeToString<SessionData>(hostedSession.SessionData);
-            OutgoingNetworkMessage createSessionMessage = new OutgoingNetworkMessage(MessageType.CREATE_SESSION, hostedSessionAsXML);
+            OutgoingNetworkMessage createSessionMessage = new OutgoingNetworkMessage(MessageType.HOST_SESSION, hostedSessionAsXML);
             this.m_connection.SendMessage(createSessionMessage);
 
             OnlineHostConnection hostConnection = new OnlineHostConnection(m_connection);
@@ -172,7 +174,7 @@ namespace Interplanetary
 
         public override void RequestAvailableSessions()
         {
-            OutgoingNetworkMessage listRequest = new OutgoingNetworkMessage(MessageType.REQUEST_SESSION, string.Empty);
+            OutgoingNetworkMessage listRequest = new OutgoingNetworkMessage(MessageType.SESSIONS_LIST_REQUEST, string.Empty);
             this.m_connection.SendMessage(listRequest);
         }
 

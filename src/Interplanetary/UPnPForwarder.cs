@@ -73,7 +73,7 @@ namespace Interplanetary
                 lock (m_deviceAccess) {
                     lock (m_mappingAccess) {
                         foreach (INatDevice device in m_UPnPdevices) {
-                            Mapping mapping = new Mapping (Protocol.Udp, privatePort, publicPort, 600);
+                            Mapping mapping = new Mapping (Protocol.Udp, privatePort, publicPort, 600, "");
                             try {
                                 device.CreatePortMap (mapping);
                                 m_mappings.Add (mapping);
@@ -83,10 +83,10 @@ namespace Interplanetary
                                 m_logger.BufferInfo ("Something went wrong when attempting to forward public port " + publicPort + " to private port " + privatePort + ".", ex);
                                 m_logger.BufferInfo ("Trying to forward public port " + publicPort + " to private port " + privatePort + " again, this time with a permanent lease with no expire timer.");
 
-                                Mapping mapping2 = new Mapping (Protocol.Udp, privatePort, publicPort);
+                                Mapping mapping2 = new Mapping (Protocol.Udp, privatePort, publicPort, 0, "");
                                 try {
                                     device.CreatePortMap (mapping2);
-                                    m_mappings.Add (mapping);
+                                    m_mappings.Add (mapping2);
                                     GameObject.FindGameObjectWithTag ("NetworkStatusLobby").GetComponent<NetworkStatus> ().UpdateUPnPStatus ("Succesfully forwarded public port " + publicPort + " to private port " + privatePort + ".");
                                 } catch (MappingException ex2) {
                                     GameObject.FindGameObjectWithTag ("NetworkStatusLobby").GetComponent<NetworkStatus> ().UpdateUPnPStatus ("Mapping Exception.");

@@ -54,7 +54,7 @@ namespace Interplanetary.Internal {
 
 			// An extra leading byte sits ahead of the layout the NetIncomingMessage constructor
 			// reads.
-			messageContainer.Write((byte) MessageType.BROADCAST);
+			messageContainer.Write((byte) MessageType.GAMEPLAY);
 			messageContainer.Write( (byte) Type );
 			// Sent as text and rebuilt with the Identifier string constructor, so its ToString and
 			// parsing must round-trip.

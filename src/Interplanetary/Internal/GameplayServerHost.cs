@@ -450,7 +450,7 @@ namespace Interplanetary.Internal
         {
             UnityEngine.Debug.Log("Start Actionphase Display");
 
-            GameplayMessage message = new GameplayMessage(MessageType.START_ACTION_PHASE, String.Empty);
+            GameplayMessage message = new GameplayMessage(MessageType.PERMISSION_TO_START, String.Empty);
             m_connection.SendMessageToAll(message);
             m_actionPhaseServer.startDisplayingActionPhase();
             m_startActionPhase = false;
@@ -506,7 +506,7 @@ namespace Interplanetary.Internal
 
                             string t = JsonSerializer.SerializeToString<Dictionary<string, string>>(parsedMessageContent);
 
-                            GameplayMessage serializedGameplayMessage = new GameplayMessage(MessageType.SET_WEAPONSHOT, t);
+                            GameplayMessage serializedGameplayMessage = new GameplayMessage(MessageType.WEAPON_SHOT_WITH, t);
                             serializedGameplayMessage.SendingPlayerId = _message.SendingPlayerId;
                             //SAVE THIS MESSAGE FOR ACTION PHASE
                             m_actionPhaseServer.RegisterShootingMessage(serializedGameplayMessage);

@@ -39,7 +39,7 @@ namespace Interplanetary.Internal
         public LANGuestConnection(IPEndPoint hostEndPoint)
         {
             //Create a peer configuration object with identifier so that only Interplanetary instances will find the guest.
-            NetPeerConfiguration peerConfig = new NetPeerConfiguration("lan_interplanetary");
+            NetPeerConfiguration peerConfig = new NetPeerConfiguration("norderio_interplanetary");
 
             //Enable different kinds of network messages.
             peerConfig.EnableMessageType(NetIncomingMessageType.ConnectionApproval);

@@ -420,7 +420,7 @@ namespace Interplanetary.Internal
                 if (m_guestConnectionDictionary.TryGetValue(connectingGuestId, out connectingConnection))
                 {
                     NetOutgoingMessage message = m_peer.CreateMessage();
-                    message.Write((byte)MessageType.INTRODUCTION);
+                    message.Write((byte)MessageType.CONNECTION_INSTRUCTIONS);
                     message.Write(connecteeEndPoint);
                     m_logger.LogInfo("Introducing the guest at " + connecteeEndPoint + " to the guest at " + connectingConnection.RemoteEndPoint + ".");
                     m_peer.SendMessage(message, connectingConnection, NetDeliveryMethod.ReliableOrdered);

@@ -45,7 +45,12 @@ namespace Interplanetary.Internal
         PLAYER_DEFEAT = 43,
         PLAYER_SURRENDER = 44,
         RESEND_EOT_DATA = 45,
-        EOT_DATA_PROCESS = 46
+        EOT_DATA_PROCESS = 46,
+        END_OF_PROCESSING = 47,
+        FORCE_TURN = 48,
+        RESULT_RECEPTION_CONFIRM = 49,
+        GUEST_ENDPOINT = 50,
+        READY_TO_HOST_CONFIRM = 51
 
 	}
 }

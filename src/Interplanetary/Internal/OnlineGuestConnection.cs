@@ -391,7 +391,7 @@ namespace Interplanetary.Internal
                                         Debug.Log("Reconnect attempt [" + numberOfReconnects + "] to endPoint: [ " + tartgetExternalEndPoint + " ].");
 
                                         string localPlayerId = outID.ToString();
-                                        var outMessage = new OutgoingNetworkMessage(MessageType.ID_REQUEST, localPlayerId);
+                                        var outMessage = new OutgoingNetworkMessage(MessageType.NAT_INTRODUCTION_REQUEST, localPlayerId);
 
                                         AddAsyncMessageToSend(outMessage);
                                         AsyncWait.Wait(7.0f, AsyncMessageSend);
@@ -465,7 +465,7 @@ namespace Interplanetary.Internal
 
             // Send a message to the host to let him know that this player is ready
             NetOutgoingMessage _readyMSG = m_peer.CreateMessage();
-            _readyMSG.Write((byte)MessageType.I_AM_READY);
+            _readyMSG.Write((byte)MessageType.PLAYER_READY);
             m_peer.SendMessage(_readyMSG, m_hostConnection, NetDeliveryMethod.ReliableOrdered);
         }
 

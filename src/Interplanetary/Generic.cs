@@ -1,0 +1,5 @@
+// HotseatButton and PlayerAmount name this namespace in a using directive; none of the types they use
+// lives in it, so it is only declared here.
+namespace Interplanetary.Generic
+{
+}
