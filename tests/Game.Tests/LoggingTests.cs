@@ -44,6 +44,7 @@ namespace Game.Tests
 		}
 	}
 
+	[Collection("Engine")]
 	public class LoggingTests : IClassFixture<LoggingGame>
 	{
 		private const string Notice = "This message was sent automatically by the Interplanetary video game application.";
