@@ -12,21 +12,15 @@ namespace UnityEngine
 		internal static string s_loadedLevelName = "";
 		internal static int s_loadedLevel = -1;
 		public static string dataPath { get { return PlayerLoop.dataPath; } }
-		public static string persistentDataPath { get { return PlayerLoop.settingsFolder; } }
 		public static string loadedLevelName { get { return s_loadedLevelName; } }
 		public static int loadedLevel { get { return s_loadedLevel; } }
 		public static int targetFrameRate { get; set; }
-		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static bool runInBackground { get; set; }
 		public static void LoadLevel(string name) { PlayerLoop.RequestLevel(name); }
 		public static void LoadLevel(int index) { PlayerLoop.RequestLevel(PlayerLoop.SceneName(index) ?? index.ToString()); }
 		public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
 		public static void Quit() { PlayerLoop.quitRequested = true; }
 	}
 
-	public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, LinuxPlayer = 13 }
 
 	public static class Time
 	{
@@ -34,12 +28,8 @@ namespace UnityEngine
 		internal static int s_frameCount;
 		internal static bool s_inFixed;
 		public static float fixedDeltaTime = 0.02f;
-		public static float timeScale = 1f;
 		public static float time { get { return s_inFixed ? s_fixedTime : s_time; } }
-		public static float fixedTime { get { return s_fixedTime; } }
 		public static float deltaTime { get { return s_inFixed ? fixedDeltaTime : s_delta; } }
-		public static float smoothDeltaTime { get { return s_delta; } }
-		public static float unscaledDeltaTime { get { return s_delta; } }
 		public static float timeSinceLevelLoad { get { return s_time - s_levelLoadTime; } }
 		// Simulated, so that runs repeat.
 		public static float realtimeSinceStartup { get { return s_time; } }
@@ -63,11 +53,7 @@ namespace UnityEngine
 		public static void LogError(object message) { Console.WriteLine(message); }
 		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception e) { Console.WriteLine(e); }
-		public static void LogException(Exception e, Object context) { LogException(e); }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f, bool depthTest = true) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f, bool depthTest = true) { }
-		public static void Break() { }
-		public static bool isDebugBuild { get { return false; } }
 	}
 
 	// Values live in memory and, when the host has set a settings folder, in PlayerPrefs.txt there.
@@ -89,8 +75,7 @@ namespace UnityEngine
 					string[] p = line.Split('\t');
 					if (p.Length != 3) continue;
 					string key = Unescape(p[1]);
-					if (p[0] == "i") s_values[key] = int.Parse(p[2], CultureInfo.InvariantCulture);
-					else if (p[0] == "f") s_values[key] = float.Parse(p[2], CultureInfo.InvariantCulture);
+					if (p[0] == "f") s_values[key] = float.Parse(p[2], CultureInfo.InvariantCulture);
 					else s_values[key] = Unescape(p[2]);
 				}
 				return s_values;
@@ -111,14 +96,10 @@ namespace UnityEngine
 		}
 
 		static T Get<T>(string key, T def) { object v; return Values.TryGetValue(key, out v) && v is T ? (T)v : def; }
-		public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
 		public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
-		public static void SetInt(string key, int value) { Values[key] = value; }
 		public static void SetFloat(string key, float value) { Values[key] = value; }
 		public static void SetString(string key, string value) { Values[key] = value ?? ""; }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
 		public static void DeleteAll() { Values.Clear(); }
 
 		public static void Save()
@@ -129,22 +110,19 @@ namespace UnityEngine
 			StringBuilder b = new StringBuilder();
 			foreach (KeyValuePair<string, object> kv in s_values)
 			{
-				string type = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
-				string val = kv.Value is float ? ((float)kv.Value).ToString("R", CultureInfo.InvariantCulture) : kv.Value is int ? ((int)kv.Value).ToString(CultureInfo.InvariantCulture) : Escape((string)kv.Value);
+				string type = kv.Value is float ? "f" : "s";
+				string val = kv.Value is float ? ((float)kv.Value).ToString("R", CultureInfo.InvariantCulture) : Escape((string)kv.Value);
 				b.Append(type).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(val).Append('\n');
 			}
 			File.WriteAllText(path, b.ToString());
 		}
 
-		// Forget values held in memory (the host does this when it changes the settings folder).
-		public static void Reload() { s_values = null; }
 	}
 
 	public static class QualitySettings
 	{
 		static int s_level = 3;
 		public static string[] names { get { return new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" }; } }
-		public static int GetQualityLevel() { return s_level; }
 		public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { s_level = Mathf.Clamp(index, 0, names.Length - 1); }
 	}

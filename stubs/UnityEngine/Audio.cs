@@ -3,38 +3,33 @@ namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		public AudioClip(string name, float length) { this.name = name; m_length = length; }
 		readonly float m_length;
+		public AudioClip(string name, float length) { this.name = name; m_length = length; }
 		public float length { get { return m_length; } }
-		public int frequency { get { return 44100; } }
-		public int channels { get { return 2; } }
-		public int samples { get { return (int)(m_length * frequency); } }
 	}
 
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f, minDistance = 1f, maxDistance = 500f, dopplerLevel = 1f, panLevel = 1f;
-		public bool loop, mute, playOnAwake = true, ignoreListenerVolume;
-		public int priority = 128;
+		public float volume = 1f, minDistance = 1f, maxDistance = 500f, dopplerLevel = 1f;
+		public bool loop, playOnAwake = true;
 		bool m_playing;
 		float m_startTime, m_pausedAt;
 
-		float Elapsed { get { return m_playing ? (Time.time - m_startTime) * pitch : m_pausedAt; } }
+		float Elapsed { get { return m_playing ? Time.time - m_startTime : m_pausedAt; } }
 		float Length { get { return clip == null ? 0f : clip.length; } }
 
+		// Playing from Play() until the clip's length has passed (or for ever when looping).
 		public bool isPlaying { get { return m_playing && enabled && gameObject.activeInHierarchy && (loop || Elapsed < Length); } }
 		public float time
 		{
 			get { float e = Elapsed; return Length > 0f && loop ? e % Length : Mathf.Min(e, Length); }
-			set { if (m_playing) m_startTime = Time.time - value / pitch; else m_pausedAt = value; }
+			set { if (m_playing) m_startTime = Time.time - value; else m_pausedAt = value; }
 		}
 
 		public void Play() { m_playing = true; m_startTime = Time.time; m_pausedAt = 0f; }
-		public void Play(ulong delay) { Play(); }
 		public void Stop() { m_playing = false; m_pausedAt = 0f; }
 		public void Pause() { if (m_playing) { m_pausedAt = Elapsed; m_playing = false; } }
-		public void UnPause() { if (!m_playing) { m_playing = true; m_startTime = Time.time - m_pausedAt / pitch; } }
 		public void PlayOneShot(AudioClip clip) { }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 

@@ -23,10 +23,6 @@ namespace UnityEngine
 			m_components.Add(m_transform);
 			s_all.Add(this);
 		}
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 
 		public string tag { get; set; }
 		public int layer { get; set; }
@@ -37,7 +33,6 @@ namespace UnityEngine
 		{
 			get { return m_activeSelf && (m_transform.m_parent == null || m_transform.m_parent.gameObject.activeInHierarchy); }
 		}
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		public bool CompareTag(string t) { return tag == t; }
 
 		// Part of the running scene: not destroyed and not inside a prefab template.
@@ -91,11 +86,6 @@ namespace UnityEngine
 		public Component GetComponent(Type t)
 		{
 			foreach (Component c in m_components) if (!c.m_destroyed && t.IsInstanceOfType(c)) return c;
-			return null;
-		}
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_components) if (!c.m_destroyed && c.GetType().Name == type) return c;
 			return null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
@@ -183,13 +173,5 @@ namespace UnityEngine
 			return r.ToArray();
 		}
 
-		public static GameObject CreatePrimitive(PrimitiveType type)
-		{
-			GameObject g = new GameObject(type.ToString());
-			g.AddComponent<MeshFilter>();
-			g.AddComponent<MeshRenderer>();
-			if (type == PrimitiveType.Sphere) g.AddComponent<SphereCollider>(); else g.AddComponent<BoxCollider>();
-			return g;
-		}
 	}
 }

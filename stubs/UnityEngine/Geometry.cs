@@ -1,4 +1,4 @@
-// Stand-in for Unity's Color, Rect, Ray, Plane, Bounds and Matrix4x4 (see README).
+// Stand-in for Unity's Color, Rect, Ray, Plane and Matrix4x4 (see README).
 using System;
 using System.Globalization;
 
@@ -11,20 +11,14 @@ namespace UnityEngine
 		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 		public static Color red { get { return new Color(1, 0, 0, 1); } }
 		public static Color green { get { return new Color(0, 1, 0, 1); } }
-		public static Color blue { get { return new Color(0, 0, 1, 1); } }
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
-		public static Color black { get { return new Color(0, 0, 0, 1); } }
 		public static Color yellow { get { return new Color(1, 0.921568632f, 0.0156862754f, 1); } }
 		public static Color cyan { get { return new Color(0, 1, 1, 1); } }
-		public static Color magenta { get { return new Color(1, 0, 1, 1); } }
+		public static Color black { get { return new Color(0, 0, 0, 1); } }
+		public static Color clear { get { return new Color(0, 0, 0, 0); } }
+		public static Color Lerp(Color x, Color y, float t) { return x + (y - x) * Mathf.Clamp01(t); }
 		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
 		public static Color grey { get { return gray; } }
-		public static Color clear { get { return new Color(0, 0, 0, 0); } }
-		public static Color Lerp(Color x, Color y, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
-		}
 		public static Color operator +(Color x, Color y) { return new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a); }
 		public static Color operator -(Color x, Color y) { return new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a); }
 		public static Color operator *(Color x, Color y) { return new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a); }
@@ -48,13 +42,6 @@ namespace UnityEngine
 	{
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-		public float xMin { get { return x; } }
-		public float yMin { get { return y; } }
-		public float xMax { get { return x + width; } }
-		public float yMax { get { return y + height; } }
-		public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
-		public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
-		public bool Contains(Vector3 p) { return Contains(new Vector2(p.x, p.y)); }
 		public static bool operator ==(Rect l, Rect r) { return l.x == r.x && l.y == r.y && l.width == r.width && l.height == r.height; }
 		public static bool operator !=(Rect l, Rect r) { return !(l == r); }
 		public override bool Equals(object o) { return o is Rect && this == (Rect)o; }
@@ -81,11 +68,9 @@ namespace UnityEngine
 		Vector3 m_normal; float m_distance;
 		public Plane(Vector3 inNormal, Vector3 inPoint) { m_normal = inNormal.normalized; m_distance = -Vector3.Dot(m_normal, inPoint); }
 		public Plane(Vector3 inNormal, float d) { m_normal = inNormal.normalized; m_distance = d; }
-		public Plane(Vector3 a, Vector3 b, Vector3 c) { m_normal = Vector3.Cross(b - a, c - a).normalized; m_distance = -Vector3.Dot(m_normal, a); }
 		public Vector3 normal { get { return m_normal; } set { m_normal = value; } }
 		public float distance { get { return m_distance; } set { m_distance = value; } }
 		public float GetDistanceToPoint(Vector3 p) { return Vector3.Dot(m_normal, p) + m_distance; }
-		public bool GetSide(Vector3 p) { return GetDistanceToPoint(p) > 0f; }
 		public bool SameSide(Vector3 a, Vector3 b)
 		{
 			float da = GetDistanceToPoint(a), db = GetDistanceToPoint(b);
@@ -100,13 +85,9 @@ namespace UnityEngine
 		}
 	}
 
-	public struct Bounds
+	internal struct Bounds
 	{
 		public Vector3 center, extents;
-		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-		public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
-		public Vector3 min { get { return center - extents; } }
-		public Vector3 max { get { return center + extents; } }
 	}
 
 	public struct Matrix4x4
@@ -142,7 +123,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static Matrix4x4 identity { get { Matrix4x4 m = new Matrix4x4(); m.m00 = m.m11 = m.m22 = m.m33 = 1f; return m; } }
 		public static Matrix4x4 zero { get { return new Matrix4x4(); } }
 
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
@@ -191,11 +171,6 @@ namespace UnityEngine
 		public Vector3 MultiplyVector(Vector3 v)
 		{
 			return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z);
-		}
-
-		public Matrix4x4 transpose
-		{
-			get { Matrix4x4 r = new Matrix4x4(); for (int i = 0; i < 4; i++) for (int j = 0; j < 4; j++) r[i, j] = this[j, i]; return r; }
 		}
 
 		// Gauss-Jordan inverse.

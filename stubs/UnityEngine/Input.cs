@@ -16,9 +16,6 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-		public static bool anyKey { get { return s_held.Count > 0; } }
-		public static bool anyKeyDown { get { return s_down.Count > 0; } }
 
 		public static float GetAxis(string axisName)
 		{
@@ -32,7 +29,6 @@ namespace UnityEngine
 				default: return 0f;
 			}
 		}
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 		static float Pair(KeyCode p1, KeyCode p2, KeyCode n1, KeyCode n2)
 		{
 			return (GetKey(p1) || GetKey(p2) ? 1f : 0f) - (GetKey(n1) || GetKey(n2) ? 1f : 0f);
@@ -67,10 +63,6 @@ namespace UnityEngine
 		public static int width { get { return s_width; } }
 		public static int height { get { return s_height; } }
 		public static bool fullScreen { get; set; }
-		public static bool showCursor { get; set; }
-		public static bool lockCursor { get; set; }
-		public static float dpi { get { return 96f; } }
-		public static Resolution currentResolution { get { return new Resolution { width = s_width, height = s_height, refreshRate = 60 }; } }
 		public static Resolution[] resolutions
 		{
 			get
@@ -82,15 +74,12 @@ namespace UnityEngine
 			}
 		}
 		public static void SetResolution(int width, int height, bool full) { s_width = width; s_height = height; fullScreen = full; }
-		public static void SetResolution(int width, int height, bool full, int preferredRefreshRate) { SetResolution(width, height, full); }
 	}
 
 	public enum CursorMode { Auto = 0, ForceSoftware = 1 }
 
 	public static class Cursor
 	{
-		public static Texture2D texture { get; private set; }
-		public static Vector2 hotspot { get; private set; }
-		public static void SetCursor(Texture2D tex, Vector2 hotspot, CursorMode mode) { texture = tex; Cursor.hotspot = hotspot; }
+		public static void SetCursor(Texture2D tex, Vector2 hotspot, CursorMode mode) { }
 	}
 }

@@ -1,4 +1,5 @@
 // Stand-in for Unity's Object and Component (see README): identity, destroyed-equals-null, Instantiate as a deep clone, Destroy at frame end.
+#pragma warning disable SYSLIB0050 // reads [Serializable] and [NonSerialized], as Unity's serializer does
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,7 +15,6 @@ namespace UnityEngine
 		string m_name = "";
 
 		public virtual string name { get { return m_name; } set { m_name = value; } }
-		public HideFlags hideFlags { get; set; }
 		public int GetInstanceID() { return m_instanceId; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		public override bool Equals(object o) { return ReferenceEquals(this, o) || (o == null && m_destroyed); }
@@ -31,7 +31,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) PlayerLoop.ScheduleDestroy(obj, Time.time + t); }
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) PlayerLoop.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
@@ -40,14 +39,12 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Instantiate(original, position, rotation); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Instantiate(original, null, null); }
 
 		public static Object FindObjectOfType(Type type)
 		{
 			Object[] all = FindObjectsOfType(type);
 			return all.Length > 0 ? all[0] : null;
 		}
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> r = new List<Object>();
@@ -59,7 +56,6 @@ namespace UnityEngine
 			}
 			return r.ToArray();
 		}
-		public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
 
 		// A copy of an asset (material, mesh, texture) with its own identity.
 		internal virtual Object CloneAsset()
@@ -70,10 +66,8 @@ namespace UnityEngine
 		}
 	}
 
-	[Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 	public enum Space { World = 0, Self = 1 }
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
 	public class Component : Object
 	{
@@ -95,7 +89,6 @@ namespace UnityEngine
 		public ParticleEmitter particleEmitter { get { return m_gameObject.particleEmitter; } }
 
 		public Component GetComponent(Type t) { return m_gameObject.GetComponent(t); }
-		public Component GetComponent(string t) { return m_gameObject.GetComponent(t); }
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
 		public Component[] GetComponents(Type t) { return m_gameObject.GetComponents(t); }
 		public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
@@ -103,7 +96,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
 		public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) { return m_gameObject.GetComponentsInChildren(t, includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
 
 		public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_gameObject.SendMessage(method, value, options); }
 		public void SendMessage(string method, SendMessageOptions options) { m_gameObject.SendMessage(method, null, options); }
@@ -214,7 +206,8 @@ namespace UnityEngine
 			}
 			if (!engine && !t.IsValueType && (t.Attributes & TypeAttributes.Serializable) != 0 && t.Assembly != s_engine)
 			{
-				object r = Activator.CreateInstance(t, true);
+				object r = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+					? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 				for (Type b = t; b != null && b != typeof(object); b = b.BaseType)
 					foreach (FieldInfo f in b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 						if (IsSerialized(f)) f.SetValue(r, CopyValue(f.GetValue(v), map, false));

@@ -7,9 +7,8 @@ namespace UnityEngine
 {
 	public struct RaycastHit
 	{
-		public Vector3 point, normal, barycentricCoordinate;
+		public Vector3 point, normal;
 		public float distance;
-		public int triangleIndex;
 		internal Collider m_collider;
 		internal Vector2 m_uv;
 		public Collider collider { get { return m_collider; } }
@@ -21,38 +20,29 @@ namespace UnityEngine
 	public struct ContactPoint
 	{
 		public Vector3 point, normal;
-		public Collider thisCollider, otherCollider;
 	}
 
 	public class Collision
 	{
 		public Collider collider;
-		public Rigidbody rigidbody;
-		public Vector3 relativeVelocity;
 		public ContactPoint[] contacts;
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
 	}
 
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-
 	public class Collider : Component
 	{
 		public bool enabled = true;
 		public bool isTrigger;
-		public Rigidbody attachedRigidbody { get { return gameObject.GetComponentInParent<Rigidbody>(); } }
-		public Bounds bounds
+		internal Rigidbody attachedRigidbody { get { return gameObject.GetComponentInParent<Rigidbody>(); } }
+		internal Bounds bounds
 		{
 			get
 			{
 				Vector3 min = Vector3.zero, max = Vector3.zero; bool first = true;
 				foreach (Vector3 p in WorldPoints()) { min = first ? p : Vector3.Min(min, p); max = first ? p : Vector3.Max(max, p); first = false; }
-				Bounds b = new Bounds(); b.center = (min + max) * 0.5f; b.extents = (max - min) * 0.5f; return b;
+				Bounds b; b.center = (min + max) * 0.5f; b.extents = (max - min) * 0.5f; return b;
 			}
-		}
-		public bool Raycast(Ray ray, out RaycastHit hit, float distance)
-		{
-			return RaycastWorld(ray, distance, out hit) && hit.distance <= distance;
 		}
 		internal bool Takes { get { return enabled && !m_destroyed && gameObject.IsLive && gameObject.activeInHierarchy; } }
 		internal virtual bool RaycastWorld(Ray ray, float max, out RaycastHit hit) { hit = new RaycastHit(); return false; }
@@ -132,7 +122,6 @@ namespace UnityEngine
 	public class MeshCollider : Collider
 	{
 		public Mesh sharedMesh;
-		public bool convex;
 		internal override bool RaycastWorld(Ray ray, float max, out RaycastHit hit)
 		{
 			hit = new RaycastHit();
@@ -158,7 +147,6 @@ namespace UnityEngine
 				if (t < 0f || t > max || (found && t >= hit.distance)) continue;
 				found = true;
 				hit.distance = t; hit.point = ray.GetPoint(t); hit.normal = n.normalized; hit.m_collider = this;
-				hit.triangleIndex = i / 3; hit.barycentricCoordinate = new Vector3(1f - u - w, u, w);
 				Vector2[] uv = sharedMesh.uv;
 				if (uv != null && uv.Length == v.Length)
 					hit.m_uv = uv[tri[i]] * (1f - u - w) + uv[tri[i + 1]] * u + uv[tri[i + 2]] * w;
@@ -211,23 +199,8 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity, angularVelocity;
-		public float mass = 1f, drag, angularDrag = 0.05f;
-		public bool useGravity = true, isKinematic, detectCollisions = true, freezeRotation;
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void MoveRotation(Quaternion r) { transform.rotation = r; }
-		public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
-		{
-			switch (mode)
-			{
-				case ForceMode.Force: velocity += f / mass * Time.fixedDeltaTime; break;
-				case ForceMode.Acceleration: velocity += f * Time.fixedDeltaTime; break;
-				case ForceMode.Impulse: velocity += f / mass; break;
-				default: velocity += f; break;
-			}
-		}
+		public Vector3 velocity;
+		public bool isKinematic, detectCollisions = true;
 
 		// Every collider that this body's colliders touch when moved along direction up to distance.
 		public RaycastHit[] SweepTestAll(Vector3 direction, float distance = float.PositiveInfinity)
@@ -271,7 +244,6 @@ namespace UnityEngine
 		public const int IgnoreRaycastLayer = 4;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
 		public const int AllLayers = -1;
-		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
 		internal static List<Collider> AllColliders()
 		{
@@ -350,11 +322,7 @@ namespace UnityEngine
 				if (!g.activeInHierarchy) continue;
 				Rigidbody rb = g.GetComponent<Rigidbody>();
 				if (rb == null || rb.isKinematic) continue;
-				if (rb.useGravity) rb.velocity += gravity * dt;
-				if (rb.drag > 0f) rb.velocity *= Math.Max(0f, 1f - rb.drag * dt);
 				if (rb.velocity != Vector3.zero) g.transform.position += rb.velocity * dt;
-				if (rb.angularVelocity != Vector3.zero && !rb.freezeRotation)
-					g.transform.rotation = Quaternion.AngleAxis(rb.angularVelocity.magnitude * dt * Mathf.Rad2Deg, rb.angularVelocity) * g.transform.rotation;
 			}
 
 			List<Collider> all = AllColliders();
@@ -398,13 +366,11 @@ namespace UnityEngine
 		{
 			Vector3 p;
 			Overlap(self, other, Vector3.zero, out p);
-			Rigidbody rs = self.attachedRigidbody, ro = other.attachedRigidbody;
 			Vector3 n = (self.transform.position - p).normalized;
 			return new Collision
 			{
-				collider = other, rigidbody = ro,
-				relativeVelocity = (ro == null ? Vector3.zero : ro.velocity) - (rs == null ? Vector3.zero : rs.velocity),
-				contacts = new[] { new ContactPoint { point = p, normal = n, thisCollider = self, otherCollider = other } }
+				collider = other,
+				contacts = new[] { new ContactPoint { point = p, normal = n } }
 			};
 		}
 	}

@@ -260,7 +260,7 @@ namespace UnityEngine
 			try
 			{
 				object r = m.Invoke(target, args);
-				if (r is IEnumerator) StartCoroutine(target, (IEnumerator)r, name);
+				if (r is IEnumerator) StartCoroutine(target, (IEnumerator)r);
 			}
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
 			return true;
@@ -281,7 +281,6 @@ namespace UnityEngine
 			s_invokes.Add(new Invocation { target = b, method = method, time = Time.time + delay, repeat = repeat });
 		}
 		internal static void CancelInvoke(MonoBehaviour b, string method) { s_invokes.RemoveAll(i => i.target == b && (method == null || i.method == method)); }
-		internal static bool IsInvoking(MonoBehaviour b, string method) { return s_invokes.Exists(i => i.target == b && i.method == method); }
 
 		static void RunInvokes()
 		{
@@ -295,7 +294,7 @@ namespace UnityEngine
 		}
 
 		// Coroutines.
-		internal static Coroutine StartCoroutine(MonoBehaviour b, IEnumerator routine, string name)
+		internal static Coroutine StartCoroutine(MonoBehaviour b, IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (!b.m_gameObject.activeInHierarchy)
@@ -303,17 +302,11 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + b.name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine { m_owner = b, m_root = routine, m_name = name };
+			Coroutine c = new Coroutine { m_owner = b };
 			c.m_stack.Push(routine);
 			s_coroutines.Add(c);
 			Step(c);
 			return c;
-		}
-
-		internal static void StopCoroutines(MonoBehaviour b, Predicate<Coroutine> which)
-		{
-			foreach (Coroutine c in s_coroutines.ToArray())
-				if (c.m_owner == b && which(c)) { c.m_done = true; s_coroutines.Remove(c); }
 		}
 
 		static void Step(Coroutine c)

@@ -1,4 +1,4 @@
-// Stand-in for Unity's WWW, TextAsset and Resources (see README): WWW does a real HTTP GET.
+// Stand-in for Unity's WWW and TextAsset (see README): WWW does a real HTTP GET.
 using System;
 using System.Net.Http;
 using System.Text;
@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : IDisposable
+	public class WWW
 	{
 		static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		readonly Task m_task;
@@ -39,11 +39,8 @@ namespace UnityEngine
 
 		public string url { get; private set; }
 		public bool isDone { get { return m_done; } }
-		public float progress { get { return m_done ? 1f : 0f; } }
 		public string error { get { return m_done ? m_error : null; } }
-		public byte[] bytes { get { return m_done ? m_bytes : new byte[0]; } }
 		public string text { get { return m_done ? Encoding.UTF8.GetString(m_bytes) : ""; } }
-		public void Dispose() { }
 	}
 
 	public class TextAsset : Object
@@ -51,6 +48,5 @@ namespace UnityEngine
 		readonly byte[] m_bytes;
 		public TextAsset(string name, string text) { this.name = name; m_bytes = Encoding.UTF8.GetBytes(text ?? ""); }
 		public string text { get { return Encoding.UTF8.GetString(m_bytes); } }
-		public byte[] bytes { get { return (byte[])m_bytes.Clone(); } }
 	}
 }
