@@ -11,7 +11,8 @@ public class ChangeLogTextInput : MonoBehaviour {
 	private string ServerResponse;
 
 	//	Wetsite address for calling headlines or verions changes data
-	private string newsHeadlinesAddress = "http://headlines.example/Interplanetary/newsHeadlinesEarlyA.php"; 
+	// Runs and tests point the headlines at another server: INTERPLANETARY_NEWS_URL=url.
+	private string newsHeadlinesAddress = System.Environment.GetEnvironmentVariable("INTERPLANETARY_NEWS_URL") ?? "http://headlines.example/Interplanetary/newsHeadlinesEarlyA.php"; 
 	
 	//If checked, will fetch new headline from server to label
 	private bool m_getTextFromOutside = true;

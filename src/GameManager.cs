@@ -229,7 +229,7 @@ public class GameManager
         m_gameSessionActive = true;
 
         // The transition storage component is destroyed only after all data has been read from it.
-        GameObject.Destroy(sceneTransitionData);
+        GameObject.Destroy(sceneTransitionData.gameObject);
 
         //Disables input for loaded menu so that the user cant provide input while loading
         GameManagerReady = true;

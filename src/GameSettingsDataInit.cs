@@ -38,6 +38,8 @@ public class GameSettingsDataInit : MonoBehaviour {
 			// of forcing the largest resolution.
 			PlayerPrefs.SetFloat(GameSettingsDataHandler.SettingValues.first_start.ToString(), 0.0f);
 			PlayerPrefs.SetFloat(GameSettingsDataHandler.SettingValues.fullscreen.ToString(), 1.0f);
+			PlayerPrefs.SetFloat(GameSettingsDataHandler.SettingValues.screen_width.ToString(), w);
+			PlayerPrefs.SetFloat(GameSettingsDataHandler.SettingValues.screen_height.ToString(), h);
 			PlayerPrefs.Save ();
 			// Stores the handler's values so the saved-values path finds them on the next launch.
 			m_gamesettingsHandler.WriteValues();

@@ -14,7 +14,7 @@ public class LobbySceneController : MonoBehaviour {
 	string OnlineHostLobby = "OnlineHostLobby";
 	string VictoryScreen = "VictoryScreen";
 	string DefeatScreen = "DefeatScreen";
-	string DisconnectDialog = "DisconnectDialog";
+	string DisconnectDialog = "DisconnectedDialog";
 	string CreditsScreen = "CreditsScreen";
 	
 	void Update() {

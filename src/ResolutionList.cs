@@ -62,7 +62,7 @@ public class ResolutionList : MonoBehaviour
     public void UpdateList()
     {
         //updates the current resolution
-        gameObject.GetComponent<UIPopupList>().selection = PlayerPrefs.GetFloat(GameSettingsDataHandler.SettingValues.screen_width.ToString()).ToString() + " x " + PlayerPrefs.GetFloat(GameSettingsDataHandler.SettingValues.screen_width.ToString()).ToString();
+        gameObject.GetComponent<UIPopupList>().selection = PlayerPrefs.GetFloat(GameSettingsDataHandler.SettingValues.screen_width.ToString()).ToString() + " x " + PlayerPrefs.GetFloat(GameSettingsDataHandler.SettingValues.screen_height.ToString()).ToString();
     }
 
     /// <summary>

@@ -39,7 +39,7 @@ namespace GameHost.Scenes
 			hotseat.AddComponent<LoadSceneButtonScript>().LoadScene = LoadSceneButtonScript.SceneToLoad.HotseatLobby;
 			MenuButton(menu, "LAN", 1, MainMenuButtonScript.ButtonType.midbutton, click, hover).AddComponent<LANButton>();
 			MenuButton(menu, "Online", 2, MainMenuButtonScript.ButtonType.midbutton, click, hover).AddComponent<OnlineMultiplayerButton>();
-			MenuButton(menu, "Options", 3, MainMenuButtonScript.ButtonType.midbutton, click, hover).AddComponent<MainMenuOptionsButton>().MainMenuOptionPrefab = Prefabs.OptionsPanel.Build();
+			MenuButton(menu, "Options", 3, MainMenuButtonScript.ButtonType.midbutton, click, hover).AddComponent<MainMenuOptionsButton>().MainMenuOptionPrefab = OptionsPanels.MainMenu();
 			MenuButton(menu, "Credits", 4, MainMenuButtonScript.ButtonType.midbutton, click, hover).AddComponent<CreditsScreenButton>();
 			MenuButton(menu, "Quit", 5, MainMenuButtonScript.ButtonType.bottombutton, click, hover).AddComponent<QuitButton>();
 
@@ -48,6 +48,7 @@ namespace GameHost.Scenes
 			version.gameObject.AddComponent<VersionLabel>();
 
 			Kit.Label(panel, "NewsLabel", "").gameObject.AddComponent<ChangeLogTextInput>();
+			MainMenuLinks.Add(panel, background);
 		}
 
 		// A main menu button; MainMenuButtonScript names it and places it from its slot in Start.

@@ -53,8 +53,7 @@ namespace MasterServer
         static int Main(string[] args)
         {
             int port = DefaultPort;
-            if (args.Length == 2 && args[0] == "--port" && int.TryParse(args[1], out port)) { }
-            else if (args.Length != 0)
+            if (args.Length != 0 && !(args.Length == 2 && args[0] == "--port" && int.TryParse(args[1], out port)))
             {
                 Console.Error.WriteLine("usage: MasterServer [--port N]   (default " + DefaultPort + ")");
                 return 2;
