@@ -36,6 +36,12 @@ namespace GameHost
 				case "run": Frames(int.Parse(Arg(1), CultureInfo.InvariantCulture)); return true;
 				case "screen": PrintScreen(); return true;
 				case "click": Ui(Arg(1), go => { UICamera.currentTouchID = -1; UICamera.selectedObject = go; go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); }); break;
+				// `rightclick NAME`: OnClick with NGUI's right button touch ID (-2). `doubleclick NAME`: OnDoubleClick (left).
+				case "rightclick": Ui(Arg(1), go => { UICamera.currentTouchID = -2; go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); UICamera.currentTouchID = -1; }); break;
+				case "doubleclick": Ui(Arg(1), go => { UICamera.currentTouchID = -1; go.SendMessage("OnDoubleClick", SendMessageOptions.DontRequireReceiver); }); break;
+				// `point NAME [DX DY]`: the pointer onto the object of that name as the main camera shows it (a `*` in
+				// NAME matches any text), DX DY pixels off; prints where, or that it is out of sight.
+				case "point": Point(Arg(1), words.Count > 3 ? Num(Arg(2)) : 0f, words.Count > 3 ? Num(Arg(3)) : 0f); break;
 				case "hover":
 					Ui(Arg(1), go => { UICamera.hoveredObject = On(Arg(2)) ? go : null; go.SendMessage("OnHover", On(Arg(2)), SendMessageOptions.DontRequireReceiver); });
 					break;
@@ -89,6 +95,30 @@ namespace GameHost
 			else m_out.WriteLine("unknown key: " + name);
 		}
 
+		void Point(string name, float dx, float dy)
+		{
+			string pattern = "^" + System.Text.RegularExpressions.Regex.Escape(name).Replace("\\*", ".*") + "$";
+			GameObject found = Active().Find(go => System.Text.RegularExpressions.Regex.IsMatch(go.name, pattern));
+			Camera cam = Camera.main;
+			if (found == null || cam == null) { m_out.WriteLine("no active object: " + name); return; }
+			Vector3 p = cam.WorldToScreenPoint(found.transform.position);
+			if (p.z <= 0f || p.x < 0f || p.y < 0f || p.x > Screen.width || p.y > Screen.height) { m_out.WriteLine("out of sight: " + found.name); return; }
+			Vector3 to = found.transform.position - cam.transform.position;
+			foreach (RaycastHit h in Physics.RaycastAll(new Ray(cam.transform.position, to), to.magnitude))
+				if (!Related(h.transform, found.transform))
+				{ m_out.WriteLine("hidden behind " + h.transform.name + ": " + found.name); return; }
+				else break;
+			Input.HostMouse(p.x + dx, p.y + dy);
+			m_out.WriteLine("pointer on " + found.name + ": " + Mathf.RoundToInt(p.x + dx) + " " + Mathf.RoundToInt(p.y + dy));
+		}
+
+		// Whether a is b or lies under b.
+		static bool Related(Transform a, Transform b)
+		{
+			for (; a != null; a = a.parent) if (a == b) return true;
+			return false;
+		}
+
 		void With<T>(GameObject go, Action<T> act) where T : Component
 		{
 			T c = go.GetComponent<T>() ?? go.GetComponentInChildren<T>();
@@ -132,6 +162,9 @@ namespace GameHost
 				foreach (UILabel l in go.GetComponents<UILabel>())
 					if (l.enabled && l.finalAlpha > 0.001f && !string.IsNullOrEmpty(l.text))
 						m_out.WriteLine("label: " + l.text.Replace("\n", "\\n"));
+				foreach (AudioSource a in go.GetComponents<AudioSource>())
+					if (a.isPlaying && a.clip != null)
+						m_out.WriteLine("playing: " + a.clip.name + " on " + go.name + " at volume " + a.volume.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
 				if (TakesClicks(go)) clickable.Add(go.name);
 			}
 			m_out.WriteLine("clickable: " + string.Join(", ", clickable));

@@ -139,6 +139,7 @@ namespace GameHost.Prefabs
 		{
 			GameObject go = GameWorld.Shape(name, Placeholders.Sphere("projectile", 6, 4), Color.white);
 			T p = go.AddComponent<T>();
+			p.InterceptingDefences = new System.Collections.Generic.List<BuildingType>(); // serialized empty, as the inspector keeps it
 			go.AddComponent<Rigidbody>();
 			go.AddComponent<SphereCollider>().radius = 0.5f;
 			go.AddComponent<ParticleSystem>();

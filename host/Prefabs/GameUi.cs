@@ -273,20 +273,15 @@ namespace GameHost.Prefabs
 			LabelWith<VisibilityValueScript>(i.EnemyIntelligence.gameObject, "Visibility");
 		}
 
-		// The weapon power bar and the list of the player's weapons.
+		// The list of the player's weapons. No power bar: Targeting updates one only if the panel holds it, and
+		// the panel's children are hidden while the player aims, where the bar would find no value label.
 		public static void WeaponSelect(GameObject root)
 		{
 			GameObject go = Panel(root, "WeaponSelectUI", Views.Targeting);
 			go.AddComponent<WeaponSelectUIScript>();
-			GameObject power = Kit.Obj("WeaponPowerBar", go);
-			UISlider s = power.AddComponent<UISlider>();
-			s.foreground = Kit.Sprite(power, "Foreground", "powerbar").transform;
-			s.foreground.localScale = new Vector3(200f, 20f, 1f);
-			power.AddComponent<WeaponPowerBarScript>();
 			GameObject list = Kit.Obj("WeaponList", go);
 			list.AddComponent<UIDraggablePanel>();
 			WeaponlistController w = list.AddComponent<WeaponlistController>();
-			w.WeaponPowerBar = power;
 			w.WeaponlistGrid = Kit.Prefab("WeaponGrid");
 			w.WeaponlistGrid.AddComponent<UIGrid>().arrangement = UIGrid.Arrangement.Vertical;
 			GameObject button = Kit.Prefab("WeaponButton");

@@ -48,6 +48,7 @@ namespace GameHost.Prefabs
 			p.PowerGridOutOfRange = Placeholders.Material("power_grid_out_of_range", Color.red);
 			p.PowerGridAnimation = Kit.Prefab("PowerGridLink");
 			p.PowerGridAnimation.AddComponent<ParticleSystem>();
+			p.PowerGridAnimation.AddComponent<ParticleEmitter>();
 			GameObject name = Kit.Prefab("PlanetOwnerName");
 			name.transform.localScale = new Vector3(10f, 10f, 1f);
 			name.AddComponent<UILabel>();
@@ -108,16 +109,18 @@ namespace GameHost.Prefabs
 			lib.MusicArray = Clips<SoundManager.MusicLibrary>(60f);
 			lib.SoundEffectArray = Clips<SoundManager.SoundEffectLibrary>(0.5f);
 			lib.BuildingPlacementArray = Clips<SoundManager.BuildingPlacement>(0.5f);
-			lib.WeaponHitArray = Clips<SoundManager.WeaponHit>(1f);
-			lib.WeaponShootArray = Clips<SoundManager.WeaponLaunch>(1f);
+			// Weapon hits and launches are picked by fixed index (hits up to 14, launches up to 9).
+			lib.WeaponHitArray = Clips<SoundManager.WeaponHit>(1f, 15);
+			lib.WeaponShootArray = Clips<SoundManager.WeaponLaunch>(1f, 10);
 			lib.DefenceEventsArray = Clips<SoundManager.DefenceEvents>(1f);
 			return go;
 		}
 
-		static AudioClip[] Clips<T>(float seconds) where T : struct, Enum
+		static AudioClip[] Clips<T>(float seconds, int count = 0) where T : struct, Enum
 		{
 			string[] names = Enum.GetNames(typeof(T));
-			return Array.ConvertAll(names, n => Placeholders.Clip(n, seconds));
+			if (count > names.Length) Array.Resize(ref names, count);
+			return Array.ConvertAll(names, n => Placeholders.Clip(n ?? typeof(T).Name, seconds));
 		}
 
 		public static GameObject SkySphere()

@@ -42,6 +42,14 @@ public class UISlider : MonoBehaviour
 		}
 	}
 
+	// As NGUI 2 does, the slider reports its value once when it starts.
+	void Start()
+	{
+		current = this;
+		NGUINotify.Send(eventReceiver, functionName, sliderValue);
+		current = null;
+	}
+
 	float Snap(float v)
 	{
 		if (numberOfSteps > 1) return Mathf.Round(v * (numberOfSteps - 1)) / (numberOfSteps - 1);

@@ -80,6 +80,6 @@ namespace UnityEngine
 
 	public static class Cursor
 	{
-		public static void SetCursor(Texture2D tex, Vector2 hotspot, CursorMode mode) { }
+		public static void SetCursor(Texture2D tex, Vector2 hotspot, CursorMode mode) { System.Console.WriteLine("SetCursor: " + (tex != null ? tex.name : "default")); }
 	}
 }

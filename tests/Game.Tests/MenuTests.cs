@@ -190,8 +190,9 @@ namespace Game.Tests
 				try
 				{
 					string url = "http://127.0.0.1:" + server.StandardOutput.ReadLine() + "/news";
-					string output = RunWithNews(url, "screen\nclick GreenlightLogo");
+					string output = RunWithNews(url, "run 10\nscreen\nclick GreenlightLogo");
 					Assert.Contains("label: Version 0.5 is out\\nNew maps\\nsoon", output);
+					Assert.Contains("SetCursor: mouse_cursor", output);
 					Assert.Contains("OpenURL: http://steamcommunity.com/sharedfiles/filedetails/?id=188283310", output);
 				}
 				finally { server.Kill(); }
