@@ -35,12 +35,15 @@ namespace GameHost
 				case "quit": return false;
 				case "run": Frames(int.Parse(Arg(1), CultureInfo.InvariantCulture)); return true;
 				case "screen": PrintScreen(); return true;
+				// `until TEXT [N]`: runs frames until a shown label holds TEXT (at most N frames, 3000 by default).
+				case "until": Until(Arg(1), words.Count > 2 ? int.Parse(Arg(2), CultureInfo.InvariantCulture) : 3000); return true;
 				case "click": Ui(Arg(1), go => { UICamera.currentTouchID = -1; UICamera.selectedObject = go; go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); }); break;
 				// `rightclick NAME`: OnClick with NGUI's right button touch ID (-2). `doubleclick NAME`: OnDoubleClick (left).
 				case "rightclick": Ui(Arg(1), go => { UICamera.currentTouchID = -2; go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); UICamera.currentTouchID = -1; }); break;
 				case "doubleclick": Ui(Arg(1), go => { UICamera.currentTouchID = -1; go.SendMessage("OnDoubleClick", SendMessageOptions.DontRequireReceiver); }); break;
 				// `point NAME [DX DY]`: the pointer onto the object of that name as the main camera shows it (a `*` in
-				// NAME matches any text), DX DY pixels off; prints where, or that it is out of sight.
+				// NAME matches any text), DX DY pixels off; prints where, or that it is out of sight or behind a
+				// planet (layer 9) or the sun (17).
 				case "point": Point(Arg(1), words.Count > 3 ? Num(Arg(2)) : 0f, words.Count > 3 ? Num(Arg(3)) : 0f); break;
 				case "hover":
 					Ui(Arg(1), go => { UICamera.hoveredObject = On(Arg(2)) ? go : null; go.SendMessage("OnHover", On(Arg(2)), SendMessageOptions.DontRequireReceiver); });
@@ -104,7 +107,7 @@ namespace GameHost
 			Vector3 p = cam.WorldToScreenPoint(found.transform.position);
 			if (p.z <= 0f || p.x < 0f || p.y < 0f || p.x > Screen.width || p.y > Screen.height) { m_out.WriteLine("out of sight: " + found.name); return; }
 			Vector3 to = found.transform.position - cam.transform.position;
-			foreach (RaycastHit h in Physics.RaycastAll(new Ray(cam.transform.position, to), to.magnitude))
+			foreach (RaycastHit h in Physics.RaycastAll(new Ray(cam.transform.position, to), to.magnitude, (1 << 9) | (1 << 17)))
 				if (!Related(h.transform, found.transform))
 				{ m_out.WriteLine("hidden behind " + h.transform.name + ": " + found.name); return; }
 				else break;
@@ -153,6 +156,19 @@ namespace GameHost
 			return false;
 		}
 
+		void Until(string text, int max)
+		{
+			for (int i = 0; i <= max; i++)
+			{
+				foreach (GameObject go in Active())
+					foreach (UILabel l in go.GetComponents<UILabel>())
+						if (l.enabled && l.finalAlpha > 0.001f && l.text != null && l.text.Contains(text))
+						{ m_out.WriteLine("seen \"" + text + "\" after " + i + " frames"); return; }
+				if (i < max) Frames(1);
+			}
+			m_out.WriteLine("not seen in " + max + " frames: " + text);
+		}
+
 		void PrintScreen()
 		{
 			m_out.WriteLine("scene: " + Application.loadedLevelName);
@@ -163,8 +179,11 @@ namespace GameHost
 					if (l.enabled && l.finalAlpha > 0.001f && !string.IsNullOrEmpty(l.text))
 						m_out.WriteLine("label: " + l.text.Replace("\n", "\\n"));
 				foreach (AudioSource a in go.GetComponents<AudioSource>())
-					if (a.isPlaying && a.clip != null)
-						m_out.WriteLine("playing: " + a.clip.name + " on " + go.name + " at volume " + a.volume.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
+				{
+					AudioClip sound = a.oneShotPlaying ?? (a.isPlaying ? a.clip : null);
+					if (sound != null)
+						m_out.WriteLine("playing: " + sound.name + " on " + go.name + " at volume " + a.volume.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
+				}
 				if (TakesClicks(go)) clickable.Add(go.name);
 			}
 			m_out.WriteLine("clickable: " + string.Join(", ", clickable));

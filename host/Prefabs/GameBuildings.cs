@@ -4,6 +4,7 @@
 // icon (name, health, population, power connectors, no-power flash), damage smoke; weapons with their
 // projectile, crosshairs and trajectory material, defences with their range plane.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Interplanetary;
 using GameHost;
@@ -33,6 +34,10 @@ namespace GameHost.Prefabs
 				b.DamageSmokePrefab = smoke;
 				go.AddComponent<SphereCollider>().radius = 0.5f;
 				go.AddComponent<Rigidbody>();
+				// Lists the inspector serializes are empty, not null.
+				b.techReqIDList = new List<string>(); b.buildReqIDList = new List<string>(); b.projectReqIDList = new List<string>();
+				b.upgrades = new List<string>(); b.PowerGridBuildings = new List<GameObject>();
+				if (type != BuildingType.UNDER_CONSTRUCTION && type != BuildingType.CITY) Decal(go, type == BuildingType.RUINS);
 				return go;
 			};
 			return new[]
@@ -55,6 +60,16 @@ namespace GameHost.Prefabs
 				make(BuildingType.UNDER_CONSTRUCTION, typeof(BuildingUnderConstScript), Color.gray, SoundManager.BuildingPlacement.buildv_mine_place),
 				make(BuildingType.RUINS, typeof(BuildingRuins), new Color(0.3f, 0.3f, 0.3f), SoundManager.BuildingPlacement.buildv_mine_place),
 			};
+		}
+
+		// The building's mark on the planet surface (drawn at a round start): a level per upgrade, or for ruins
+		// a rubble mark.
+		static void Decal(GameObject go, bool ruins)
+		{
+			DecalDataBuildings d = go.AddComponent<DecalDataBuildings>();
+			d.Upgrades = new[] { new BuildingUpgrade2DArray { UpgradeLevel = new[] { 1, 2, 3 } } };
+			d.RuinsDecals = new[] { 4, 5 };
+			d.CurrentType = ruins ? BuildingDecalType.Ruins : BuildingDecalType.Upgrade;
 		}
 
 		static GameObject Weapon(GameObject go, GameObject projectile)
@@ -151,6 +166,17 @@ namespace GameHost.Prefabs
 			p.SpaceExplosion = GameBuildings.Particles("SpaceExplosion", 1f);
 			p.WaterExplosion = GameBuildings.Particles("WaterExplosion", 2f);
 			p.SubprojectilePrefab = Subprojectile(p);
+			CraterDecal(go);
+			ProjectileLaserScript laser = go.GetComponent<ProjectileLaserScript>();
+			if (laser != null) { laser.Particles = GameBuildings.Particles("LaserParticles", 1f); laser.LaserMaterial = Placeholders.Material("laser", Color.red); }
+			ProjectileSuperLaserScript sunlance = go.GetComponent<ProjectileSuperLaserScript>();
+			if (sunlance != null) { sunlance.Particles = GameBuildings.Particles("SunlanceParticles", 1f); sunlance.LaserMaterial = Placeholders.Material("sunlance", Color.yellow); }
+			return go;
+		}
+
+		// The crater a hit leaves.
+		static void CraterDecal(GameObject go)
+		{
 			DecalData decal = go.AddComponent<DecalData>();
 			decal.DecalType = new[] { 0 };
 			decal.DecalScaleMin = 5f;
@@ -159,17 +185,13 @@ namespace GameHost.Prefabs
 			decal.CullingAngle = 90f;
 			decal.MeshOffset = 0.1f;
 			decal.DecalProjectorOffset = 1f;
-			ProjectileLaserScript laser = go.GetComponent<ProjectileLaserScript>();
-			if (laser != null) { laser.Particles = GameBuildings.Particles("LaserParticles", 1f); laser.LaserMaterial = Placeholders.Material("laser", Color.red); }
-			ProjectileSuperLaserScript sunlance = go.GetComponent<ProjectileSuperLaserScript>();
-			if (sunlance != null) { sunlance.Particles = GameBuildings.Particles("SunlanceParticles", 1f); sunlance.LaserMaterial = Placeholders.Material("sunlance", Color.yellow); }
-			return go;
 		}
 
 		static GameObject Subprojectile(BaseProjectile p)
 		{
 			GameObject go = GameWorld.Shape("Subprojectile", Placeholders.Sphere("subprojectile", 6, 4), Color.white);
 			Subprojectile s = go.AddComponent<Subprojectile>();
+			CraterDecal(go);
 			s.Speed = 50f;
 			s.PlanetExplosionPrefab = p.Explosion;
 			s.ForceFieldExplosionPrefab = p.ForceFieldExplosionPrefab;

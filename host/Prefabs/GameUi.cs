@@ -63,6 +63,7 @@ namespace GameHost.Prefabs
 			GameObject go = Panel(root, "InfoUI", Views.All);
 			InfoUIScript info = go.AddComponent<InfoUIScript>();
 			info.m_buildingInfoController = Kit.Obj("BuildingInfo", go).AddComponent<BuildingInfoControlsScript>();
+			Inspectors(info.m_buildingInfoController);
 			info.m_popupSystem = Kit.Obj("PopUps", go).AddComponent<PopUpSystem>();
 			info.m_popupSystem.mouseOver = Tooltip();
 			info.m_tutorialSystem = Kit.Obj("Tutorial", go).AddComponent<TutorialSystem>();
@@ -76,6 +77,55 @@ namespace GameHost.Prefabs
 			SpriteWith<GeneralIconScript>(message, "Background", "placeholder_message_background2");
 			LabelWith<GenericLabelScript>(message, "Text");
 			info.m_messageSystem.GenericMessagePrefab = message;
+		}
+
+		// The boxes a selected building opens: its own (values, upgrade slots, sell, repair, connect, clear
+		// links, close), an enemy building's (set as target) and ruins' (clear).
+		static void Inspectors(BuildingInfoControlsScript c)
+		{
+			GameObject go = Kit.Prefab("BuildingInspector");
+			BuildingInfoBox box = go.AddComponent<BuildingInfoBox>();
+			box.BuildingName = Kit.Label(go, "BuildingName", "");
+			box.BuildingInformation = Kit.Label(go, "BuildingInformation", "");
+			box.BuildingSubImage = Kit.Sprite(go, "BuildingImage", "building_image");
+			box.BuildingValuesPrefab = Kit.Prefab("BuildingValue");
+			Kit.Label(box.BuildingValuesPrefab, "Value", "");
+			box.UpgradeSlots = new BuildingUpgradeSlot[2];
+			for (int i = 0; i < box.UpgradeSlots.Length; i++)
+			{
+				GameObject slot = Kit.Obj("UpgradeSlot" + (i + 1), go);
+				Collider(slot, 40f, 40f);
+				BuildingUpgradeSlot u = slot.AddComponent<BuildingUpgradeSlot>();
+				u.Background = Kit.Sprite(slot, "Background", "buildbox_buildslot_empty");
+				u.UpgradeIcon = Kit.Sprite(slot, "Icon", "buildbox_buildslot_addicon");
+				u.Highlight = Kit.Sprite(slot, "Highlight", "buildbox_buildslot_highlight");
+				u.InfoBox = box;
+				u.SlotID = i;
+				box.UpgradeSlots[i] = u;
+			}
+			InspectorButton<SellButtonScript>(go, "Sell", "Sell", 0).BuildingInfoController = box;
+			InspectorButton<FixButtonScript>(go, "Repair", "Repair", 1).BuildingInfoController = box;
+			InspectorButton<ConnectButtonScript>(go, "Connect", "Connect", 2).BuildingInfoController = box;
+			InspectorButton<ClearPowerConnectorScript>(go, "ClearConnections", "Clear links", 3).BuildingInfoController = box;
+			CloseBuildingControls close = InspectorButton<CloseBuildingControls>(go, "CloseInspector", "Close", 4);
+			close.Type = CloseBuildingControls.ClosingType.BuildingMenu;
+			close.InfoBox = box;
+			c.BuildingInspector = go;
+
+			c.IntelInspector = Kit.Prefab("IntelInspector");
+			InspectorButton<SetAsTargetButtonScipt>(c.IntelInspector, "SetAsTarget", "", 0);
+			c.RuinsInspector = Kit.Prefab("RuinsInspector");
+			InspectorButton<ClearRuinsScript>(c.RuinsInspector, "ClearRuins", "Clear ruins", 0);
+		}
+
+		// A button of an inspector, its script given the button's background as highlight where it has one.
+		static T InspectorButton<T>(GameObject parent, string name, string text, int row) where T : MonoBehaviour
+		{
+			GameObject b = Kit.Button(parent, name, text, new Vector3(0f, -60f - 45f * row, 0f));
+			T t = b.AddComponent<T>();
+			System.Reflection.FieldInfo highlight = typeof(T).GetField("HighlightSprite");
+			if (highlight != null) highlight.SetValue(t, b.GetComponentInChildren<UISprite>());
+			return t;
 		}
 
 		static GameObject Tooltip()
@@ -237,9 +287,58 @@ namespace GameHost.Prefabs
 			return go;
 		}
 
+		// The event log: the list of the current player's open events (name, type icon, colour, a dismiss
+		// button) with its show/hide toggle and a dismiss-all button, and the window of all past events.
 		public static void EventLog(GameObject root)
 		{
-			Panel(root, "EventLogUI", Views.Hud).AddComponent<EventLogUIScript>();
+			GameObject go = Panel(root, "EventLogUI", Views.Hud);
+			go.transform.localPosition = new Vector3(600f, 200f, 0f);
+			EventLogUIScript log = go.AddComponent<EventLogUIScript>();
+			GameObject toggle = Kit.Sprite(go, "EventToggler", "arrow_left").gameObject;
+			Collider(toggle, 30f, 30f);
+			toggle.AddComponent<EventToggler>();
+			GameObject wiki = Kit.Sprite(go, "AllEventsToggler", "eventpedia").gameObject;
+			Collider(wiki, 30f, 30f);
+			EventWikiToggler w = wiki.AddComponent<EventWikiToggler>();
+			w.EventParent = go;
+			w.AllEventsPrefab = AllEvents();
+			GameObject clear = Kit.Button(go, "DismissAllEvents", "Dismiss all", new Vector3(0f, 40f, 0f));
+			clear.AddComponent<ClearEventLogScript>();
+			log.EventLogPanelParent = Kit.Obj("EventList", go);
+			log.EventLogPanelParent.AddComponent<UIDraggablePanel>();
+			log.EventLogPanel = Kit.Prefab("EventGrid");
+			log.EventLogPanel.AddComponent<UIGrid>();
+
+			GameObject button = Kit.Prefab("EventButton");
+			Collider(button, 250f, 40f);
+			EventLogButton b = button.AddComponent<EventLogButton>();
+			SpriteWith<EventBackgroundColor>(button, "Background", "event_background");
+			SpriteWith<EventlogType>(button, "TypeIcon", "");
+			LabelWith<EventName>(button, "Name");
+			b.CloseEventButton = SpriteWith<CloseEvent>(button, "Dismiss", "event_close").GetComponent<UISprite>();
+			Collider(b.CloseEventButton.gameObject, 20f, 20f);
+			log.eventLogPrefab = button;
+		}
+
+		// The window of all the player's events, each with its turn; it closes with its own button.
+		static GameObject AllEvents()
+		{
+			GameObject go = Kit.Prefab("AllEvents");
+			EventWikia w = go.AddComponent<EventWikia>();
+			w.EventListParent = Kit.Obj("AllEventsList", go);
+			w.EventListParent.AddComponent<UIDraggablePanel>();
+			w.EventGrid = Kit.Prefab("AllEventsGrid");
+			w.EventGrid.AddComponent<UIGrid>();
+			Kit.Button(go, "CloseAllEvents", "Close", new Vector3(0f, 200f, 0f)).AddComponent<EventListCloseButton>();
+			GameObject row = Kit.Prefab("PastEvent");
+			Collider(row, 250f, 30f);
+			row.AddComponent<EventLogListButton>();
+			SpriteWith<EventBackgroundColor>(row, "Background", "event_background");
+			SpriteWith<EventlogType>(row, "TypeIcon", "");
+			LabelWith<EventLogListButtonInfo>(row, "Name");
+			LabelWith<EventTurnNumber>(row, "Turn");
+			w.SimpleEventButtonPrefab = row;
+			return go;
 		}
 
 		// The pause menu opener; its darkening backdrop lies outside the registered panels, so it is

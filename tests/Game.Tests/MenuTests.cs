@@ -200,5 +200,17 @@ namespace Game.Tests
 
 			Assert.Contains("label: Detecting interference, intel not available.", RunWithNews("http://127.0.0.1:9/news", "screen"));
 		}
+
+		[Fact]
+		public void TheMusicFollowsTheViewAndTheGameSoundEffectsPlay()
+		{
+			string output = HostRun.Run("click Hotseat\nrun 2\nclick StartGame\nrun 30\nscreen\nkey T\nrun 200\nscreen\nkey B\nrun 5\nclick Mine\nscreen");
+			string[] screens = output.Split("scene: ");
+
+			Assert.Contains("playing: music_preparation1 on OverviewMusicPlaylist", screens[1]);
+			Assert.DoesNotContain("TargetingMusicPlaylist", screens[1]);
+			Assert.Contains("playing: music_targeting1 on TargetingMusicPlaylist", screens[2]);
+			Assert.Contains("playing: mainmenu_ui_select on soundEffect", screens[3]);
+		}
 	}
 }

@@ -55,8 +55,9 @@ namespace Game.Tests
 		public void TheBrowserGoesOnlineAndListsSessionsAndPlayers()
 		{
 			Game alice = Open();
-			string status = alice.Until("label: Network status: connecting..");
-			Assert.Contains("scene: OnlineMainLobby", status);
+			// The status reads connecting until the server answers, which may come before the first look.
+			string status = alice.Until("scene: OnlineMainLobby");
+			Assert.Matches(@"label: Network status: (connecting\.\.|Online)", status);
 			status = alice.Until("label: Network status: Online");
 			Assert.Matches(@"Online\\nInternal port: \d+\\nExternal port: \d+\\nUPnP status: \S", status);
 			alice.Until("label: Players currently in lobby: 1");
