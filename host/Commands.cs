@@ -40,7 +40,10 @@ namespace GameHost
 				case "click": Ui(Arg(1), go => { UICamera.currentTouchID = -1; UICamera.selectedObject = go; go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); }); break;
 				// `rightclick NAME`: OnClick with NGUI's right button touch ID (-2). `doubleclick NAME`: OnDoubleClick (left).
 				case "rightclick": Ui(Arg(1), go => { UICamera.currentTouchID = -2; go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); UICamera.currentTouchID = -1; }); break;
-				case "doubleclick": Ui(Arg(1), go => { UICamera.currentTouchID = -1; go.SendMessage("OnDoubleClick", SendMessageOptions.DontRequireReceiver); }); break;
+				case "doubleclick":
+					while (!NextFrameHasFixedStep()) Frames(1);
+					Ui(Arg(1), go => { UICamera.currentTouchID = -1; go.SendMessage("OnDoubleClick", SendMessageOptions.DontRequireReceiver); });
+					break;
 				// `point NAME [DX DY]`: the pointer onto the object of that name as the main camera shows it (a `*` in
 				// NAME matches any text), DX DY pixels off; prints where, or that it is out of sight or behind a
 				// planet (layer 9) or the sun (17).
@@ -98,6 +101,16 @@ namespace GameHost
 			else m_out.WriteLine("unknown key: " + name);
 		}
 
+		// The game's camera reads a double click in FixedUpdate, and the click holds until the next frame's
+		// scripts clear it: whether the next frame has a fixed step (the player loop's fixed-time accumulator).
+		static bool NextFrameHasFixedStep()
+		{
+			float acc = 0f;
+			for (int i = 0; i < Time.frameCount; i++)
+				for (acc += PlayerLoop.frameTime; acc >= Time.fixedDeltaTime - 1e-6f; ) acc -= Time.fixedDeltaTime;
+			return acc + PlayerLoop.frameTime >= Time.fixedDeltaTime - 1e-6f;
+		}
+
 		void Point(string name, float dx, float dy)
 		{
 			string pattern = "^" + System.Text.RegularExpressions.Regex.Escape(name).Replace("\\*", ".*") + "$";
@@ -107,10 +120,11 @@ namespace GameHost
 			Vector3 p = cam.WorldToScreenPoint(found.transform.position);
 			if (p.z <= 0f || p.x < 0f || p.y < 0f || p.x > Screen.width || p.y > Screen.height) { m_out.WriteLine("out of sight: " + found.name); return; }
 			Vector3 to = found.transform.position - cam.transform.position;
-			foreach (RaycastHit h in Physics.RaycastAll(new Ray(cam.transform.position, to), to.magnitude, (1 << 9) | (1 << 17)))
-				if (!Related(h.transform, found.transform))
+			// Seen if the ray reaches the object's own collider before a planet or the sun.
+			foreach (RaycastHit h in Physics.RaycastAll(new Ray(cam.transform.position, to), to.magnitude))
+				if (Related(h.transform, found.transform)) break;
+				else if (h.transform.gameObject.layer == 9 || h.transform.gameObject.layer == 17)
 				{ m_out.WriteLine("hidden behind " + h.transform.name + ": " + found.name); return; }
-				else break;
 			Input.HostMouse(p.x + dx, p.y + dy);
 			m_out.WriteLine("pointer on " + found.name + ": " + Mathf.RoundToInt(p.x + dx) + " " + Mathf.RoundToInt(p.y + dy));
 		}

@@ -903,6 +903,7 @@ public class GameManager
                 if (m_localPlayers.Count > 1)
                 {
                     removeHotseatPlayer(m_players[p]);
+                    p--; // the next player moved into this index
                     //if we are the last one
                     if (m_localPlayers.Count == 1)
                     {

@@ -243,8 +243,8 @@ namespace GameHost.Prefabs
 			m.TechTreeViewButton = Kit.Sprite(menu, "TechTreeViewButton", "hud_techtree");
 		}
 
-		// The overlay checkboxes (orbits, city debug info), the alpha version note and the chat box a
-		// network game opens (GameManager makes it when there are remote players).
+		// The overlay: its toggle and background, the checkboxes it opens (orbits, city debug info), the alpha
+		// version note and the chat box a network game opens (GameManager makes it when there are remote players).
 		public static void Overlay(GameObject root)
 		{
 			GameObject go = Panel(root, "GFXUI", Views.Hud | Views.Action);
@@ -256,6 +256,8 @@ namespace GameHost.Prefabs
 			GameObject version = Kit.Obj("VersionNumber", go);
 			version.AddComponent<UIPanel>().alpha = 0f;
 			Kit.Label(version, "Version", "").gameObject.AddComponent<VersionLabel>();
+			Kit.Button(go, "Overlay", "Overlay", new Vector3(0f, -25f, 0f)).AddComponent<GXFOverlayLabelScript>();
+			Kit.Sprite(go, "OverlayBackground", "overlay_background").gameObject.AddComponent<GFXOverlayBackgroundScript>();
 			GFXElementScript g = go.AddComponent<GFXElementScript>();
 			g.OverlayCheckbox = box;
 			g.VersionNumber = version;
