@@ -49,9 +49,9 @@ public class PageChangerButton : MonoBehaviour {
             // The highlight tint is the same green that the tutorial tabs use.
             gameObject.GetComponent<UISprite>().color = m_highlightColor;
             if (RollDown) {
-                GUI_Manager.GetInstance().GetPopSystem().MouseOverTrigger(m_toolTipUp);
-            } else {
                 GUI_Manager.GetInstance().GetPopSystem().MouseOverTrigger(m_toolTipDown);
+            } else {
+                GUI_Manager.GetInstance().GetPopSystem().MouseOverTrigger(m_toolTipUp);
             }
         } else {
             gameObject.GetComponent<UISprite>().color = m_normalColor;

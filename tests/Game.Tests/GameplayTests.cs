@@ -122,10 +122,10 @@ namespace Game.Tests
 			string output = Run(Start + AliceBuildsARailgun + "screen\n" +
 				"key Y\nrun 30\nclick Materials\nrun 5\nscreen\nclick EndTurn\nrun 2\n" + EndTurn +
 				"until \"Turn: 2\"\nrun 2\nkey T\nrun 60\nscreen\n" + AliceFires + "screen\n" +
-				EndTurn + "screen\n" + EndTurn + "until Victory\nrun 2\nscreen\n", Data(Railgun(200, 100)));
+				EndTurn + "screen\n" + EndTurn + "until Victory\nrun 2\nscreen\nclick MainMenu\nscreen\n", Data(Railgun(200, 100)));
 			List<string[]> s = Screens(output);
 
-			Assert.Equal(6, s.Count);
+			Assert.Equal(7, s.Count);
 			// The railgun is put down under construction and paid: 560 - 60 material, 160 - 40 energy.
 			Assert.Contains("pointer on Basalt: 0, Planet 0: 862 784", output);
 			Assert.Contains("label: Build", s[0]);
@@ -151,6 +151,9 @@ namespace Game.Tests
 			// Bob's turn, then the action phase: the hit ends his cities and the game.
 			Assert.Contains("label: Bob's turn.", s[4]);
 			Assert.Equal(new[] { "scene: VictoryScreen", "label: Victory", "label: Alice", "label: Main menu", "clickable: MainMenu" }, s[5]);
+			// Its Main menu button leads back to the main menu.
+			Assert.StartsWith("scene: MainMenu", s[6][0]);
+			Assert.True(Clickable(s[6], "Hotseat"));
 		}
 
 		// Round 1: Alice builds a railgun and a telescope, selects the telescope (its inspector) and links

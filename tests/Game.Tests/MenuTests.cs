@@ -160,6 +160,27 @@ namespace Game.Tests
 			Assert.StartsWith("GameScene", screens[14]);
 			Assert.Contains("label: Player 1's turn.", screens[14]);
 		}
+
+		// The event log's tutorial entry opens Basics (4 pages) on page 1. A page turn plays the select
+		// sound, and paging stops at the last page. Page Down goes back one; Navigation has 2 pages.
+		[Fact]
+		public void TheTutorialOpensOnATopicSwitchesTabsPagesUpAndDownAndCloses()
+		{
+			const string Scroll = "hover TutorialScrollArea on\nscroll -1\nscreen\nrun 70\n";
+			string output = HostRun.Run("click Hotseat\nclick StartGame\nrun 5\nclick Event0\nrun 70\n" +
+				Scroll + Scroll + Scroll + Scroll + "hover PageDown on\nrun 30\nscreen\nhover PageDown off\nclick PageDown\nrun 70\n" + Scroll +
+				"click Navigation\nrun 70\nclick PageUp\nrun 70\n" + Scroll + "scroll 1\nscreen\nclick CloseTutorial\nrun 5\nscreen");
+			string[] screens = output.Split("scene: ").Skip(1).ToArray();
+			const string Turn = "playing: mainmenu_ui_select on soundEffect";
+			Assert.Equal(9, screens.Length);
+			Assert.Equal(new[] { true, true, true, false }, screens.Take(4).Select(s => s.Contains(Turn)));
+			Assert.Contains("label: Page Down\n", screens[4]);
+			Assert.Contains(Turn, screens[5]);
+			Assert.DoesNotContain(Turn, screens[6]);
+			Assert.Contains(Turn, screens[7]);
+			Assert.DoesNotContain("label: Navigation", screens[8]);
+			Assert.DoesNotContain("CloseTutorial", screens[8]);
+		}
 	}
 
 	// Points the news label at this machine through the environment, which the host inherits.
