@@ -246,7 +246,8 @@ namespace Game.Tests
 		}
 
 		// Job 5: chat both ways; then the guest quits, and the host is told the connection to the
-		// other player was lost (a plain disconnect ends the game in DisconnectedDialog).
+		// other player was lost (a plain disconnect ends the game in DisconnectedDialog), whose button
+		// leads back to the main menu.
 		[Fact]
 		public void ChatCrossesAndADisconnectIsReported()
 		{
@@ -263,6 +264,7 @@ namespace Game.Tests
 				guest.Quit();
 				Pump(() => host.Screen.Contains("scene: DisconnectedDialog"), "the host was not told of the disconnect", host);
 				Assert.Contains("label: The connection to the other players was lost.", host.Screen);
+				Assert.Contains("scene: MainMenu", host.Do("click MainMenu", "run 2"));
 			}
 		}
 	}
