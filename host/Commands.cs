@@ -129,6 +129,20 @@ namespace GameHost
 			m_out.WriteLine("pointer on " + found.name + ": " + Mathf.RoundToInt(p.x + dx) + " " + Mathf.RoundToInt(p.y + dy));
 		}
 
+		// Whether a panel above the label clips it away (a panel's clip range: centre x, y, width, height).
+		static bool Clipped(UILabel label)
+		{
+			for (Transform t = label.transform; t != null; t = t.parent)
+			{
+				UIPanel panel = t.GetComponent<UIPanel>();
+				if (panel == null) continue;
+				Vector4 clip = panel.clipRange;
+				Vector3 at = panel.transform.InverseTransformPoint(label.transform.position);
+				if (clip.z > 0f && (Mathf.Abs(at.x - clip.x) > clip.z / 2f || Mathf.Abs(at.y - clip.y) > clip.w / 2f)) return true;
+			}
+			return false;
+		}
+
 		// Whether a is b or lies under b.
 		static bool Related(Transform a, Transform b)
 		{
@@ -190,7 +204,7 @@ namespace GameHost
 			foreach (GameObject go in Active())
 			{
 				foreach (UILabel l in go.GetComponents<UILabel>())
-					if (l.enabled && l.finalAlpha > 0.001f && !string.IsNullOrEmpty(l.text))
+					if (l.enabled && l.finalAlpha > 0.001f && !string.IsNullOrEmpty(l.text) && !Clipped(l))
 						m_out.WriteLine("label: " + l.text.Replace("\n", "\\n"));
 				foreach (AudioSource a in go.GetComponents<AudioSource>())
 				{

@@ -15,6 +15,8 @@ namespace GameHost.Scenes
 
 			GameObject panel = Kit.UiRoot();
 			GameObject credits = Kit.Obj("Credits", panel);
+			// The credits scroll through a clipped panel of their own.
+			credits.AddComponent<UIPanel>().clipRange = new Vector4(0f, 0f, 1920f, 400f);
 			CreditsTexts texts = credits.AddComponent<CreditsTexts>();
 			texts.Credits.AddRange(new[] { "Credits", "Game design and programming: the Interplanetary team", "Art and sound: the Interplanetary team", "Thanks to everyone who played and tested" });
 			texts.LicenceNames.AddRange(new[] { "NLog", "ServiceStack.Text", "Mono.Nat", "Lidgren.Network" });

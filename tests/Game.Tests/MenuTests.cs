@@ -106,6 +106,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheCreditsScrollUpThroughTheirPanel()
+		{
+			string[] screens = HostRun.Run("click Credits\nscreen\nrun 600\nscreen").Split("scene: ");
+
+			Assert.Contains("label: Game design and programming: the Interplanetary team", screens[1]);
+			Assert.DoesNotContain("label: Lidgren.Network", screens[1]);
+			Assert.DoesNotContain("label: Game design and programming: the Interplanetary team", screens[2]);
+			Assert.Contains("label: Lidgren.Network", screens[2]);
+		}
+
+		[Fact]
 		public void PlayerAndSessionNamesAreKeptInTheSettingsFile()
 		{
 			string home = HostRun.NewHome();
