@@ -25,7 +25,7 @@ namespace Game.Tests
 			return Finish(process, timeoutSeconds);
 		}
 
-		public static Process Start(string home)
+		public static Process Start(string home, string data = null)
 		{
 			ProcessStartInfo info = new ProcessStartInfo("dotnet")
 			{
@@ -36,7 +36,7 @@ namespace Game.Tests
 			};
 			info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
 			info.ArgumentList.Add("--data");
-			info.ArgumentList.Add(Path.Combine(RepoRoot, "data"));
+			info.ArgumentList.Add(data ?? Path.Combine(RepoRoot, "data"));
 			info.Environment["HOME"] = home;
 			return Process.Start(info);
 		}

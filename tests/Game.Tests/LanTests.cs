@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
 
@@ -18,9 +20,9 @@ namespace Game.Tests
 			readonly StringBuilder m_output = new StringBuilder();
 			int m_screens;
 
-			public Side()
+			public Side(string data = null)
 			{
-				m_process = HostRun.Start(HostRun.NewHome());
+				m_process = HostRun.Start(HostRun.NewHome(), data);
 				m_process.OutputDataReceived += (s, e) => Append(e.Data);
 				m_process.ErrorDataReceived += (s, e) => Append(e.Data);
 				m_process.BeginOutputReadLine();
@@ -264,6 +266,36 @@ namespace Game.Tests
 				guest.Quit();
 				Pump(() => host.Screen.Contains("scene: DisconnectedDialog"), "the host was not told of the disconnect", host);
 				Assert.Contains("label: The connection to the other players was lost.", host.Screen);
+				Assert.Contains("scene: MainMenu", host.Do("click MainMenu", "run 2"));
+			}
+		}
+
+		// A lone local player who has lost, as in a network game: with no starting cities, the host
+		// is out after the first action phase and sees DefeatScreen, whose button leads back.
+		[Fact]
+		public void APlayerWithNoCitiesLeftSeesTheDefeatScreen()
+		{
+			string data = Directory.CreateTempSubdirectory("interplanetary-data-").FullName;
+			foreach (string file in Directory.GetFiles(Path.Combine(HostRun.RepoRoot, "data"), "*", SearchOption.AllDirectories))
+			{
+				string copy = Path.Combine(data, Path.GetRelativePath(Path.Combine(HostRun.RepoRoot, "data"), file));
+				Directory.CreateDirectory(Path.GetDirectoryName(copy));
+				File.Copy(file, copy);
+			}
+			string values = Path.Combine(data, "Data", "player_start_values.txt");
+			File.WriteAllText(values, Regex.Replace(File.ReadAllText(values), @"start_city_amount\t\d+", "start_city_amount\t0"));
+			using (Side host = new Side(data))
+			using (Side guest = new Side(data))
+			{
+				Host(host, "Delta", "Ann", "");
+				guest.Do("click LAN", "type PlayerName Bob");
+				Pump(() => guest.Screen.Contains("label: Delta - Ann (1)\n"), "the session was not listed", host, guest);
+				Pump(10, host, guest);
+				guest.Do("click Delta", "click JoinGame", "run 2");
+				Pump(() => host.Screen.Contains("label: Bob\n"), "the host did not list the guest", host, guest);
+				host.Do("click StartGame");
+				Pump(() => host.Screen.Contains("scene: DefeatScreen"), "the host's defeat screen did not come", host, guest);
+				Assert.Contains("label: You have suffered a defeat.", host.Screen);
 				Assert.Contains("scene: MainMenu", host.Do("click MainMenu", "run 2"));
 			}
 		}
