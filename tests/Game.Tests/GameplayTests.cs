@@ -72,19 +72,7 @@ namespace Game.Tests
 			return HostRun.Finish(process, timeoutSeconds);
 		}
 
-		// Each `screen` of a run, as its lines.
-		static List<string[]> Screens(string output)
-		{
-			List<string[]> screens = new List<string[]>();
-			List<string> current = null;
-			foreach (string line in output.Split('\n').Select(l => l.TrimEnd('\r')))
-			{
-				if (line.StartsWith("scene: ")) current = new List<string> { line };
-				else if (current != null) current.Add(line);
-				if (current != null && line.StartsWith("clickable: ")) { screens.Add(current.ToArray()); current = null; }
-			}
-			return screens;
-		}
+		static List<string[]> Screens(string output) { return HotseatTests.Screens(output); }
 
 		static bool Clickable(string[] screen, string name)
 		{

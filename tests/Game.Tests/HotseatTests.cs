@@ -13,7 +13,7 @@ namespace Game.Tests
 		static readonly string[] Names = { "Alice", "Bob", "Carol" };
 
 		// Each `screen` of a run, as its lines.
-		static List<string[]> Screens(string output)
+		internal static List<string[]> Screens(string output)
 		{
 			List<string[]> screens = new List<string[]>();
 			List<string> current = null;
