@@ -270,10 +270,11 @@ namespace Game.Tests
 			}
 		}
 
-		// A lone local player who has lost, as in a network game: with no starting cities, the host
-		// is out after the first action phase and sees DefeatScreen, whose button leads back.
+		// Job 5's win: with no starting cities, the host is out after the first action phase and sees
+		// DefeatScreen, whose button leads back; it leaves the game beaten, and the guest, told so
+		// before its own action phase ends, wins.
 		[Fact]
-		public void APlayerWithNoCitiesLeftSeesTheDefeatScreen()
+		public void APlayerWithNoCitiesLeftIsOutAndTheOtherWins()
 		{
 			string data = Directory.CreateTempSubdirectory("interplanetary-data-").FullName;
 			foreach (string file in Directory.GetFiles(Path.Combine(HostRun.RepoRoot, "data"), "*", SearchOption.AllDirectories))
@@ -296,6 +297,8 @@ namespace Game.Tests
 				host.Do("click StartGame");
 				Pump(() => host.Screen.Contains("scene: DefeatScreen"), "the host's defeat screen did not come", host, guest);
 				Assert.Contains("label: You have suffered a defeat.", host.Screen);
+				Pump(() => guest.Screen.Contains("scene: VictoryScreen"), "the guest did not win", guest);
+				Assert.Contains("label: Bob\n", guest.Screen);
 				Assert.Contains("scene: MainMenu", host.Do("click MainMenu", "run 2"));
 			}
 		}
