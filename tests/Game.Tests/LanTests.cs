@@ -244,6 +244,8 @@ namespace Game.Tests
 				Assert.Contains("label: End turn\n", guest.Screen);
 				Assert.Contains("Ann ended the turn.", guest.Screen);
 				Assert.Contains("Bob ended the turn.", host.Screen);
+				// The host's starting cities reached the guest, which finds them in the phase's data.
+				Assert.DoesNotContain("Tried to get a building with an ID that doesn't exist", guest.Output);
 			}
 		}
 

@@ -163,7 +163,8 @@ namespace Interplanetary.Internal
 
         public override void PlayerStartingTurn()
         {
-            m_messagesReceived.Clear();
+            // not needed: processTurn empties the queue, and what waits in it when a round starts
+            // (the host's starting cities, a guest's early turn) must still reach the others
         }
 
         public override void ReportReadyToHost()
