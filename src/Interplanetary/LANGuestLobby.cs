@@ -250,22 +250,7 @@ namespace Interplanetary
                 m_logger.LogInfo("Received rules for solar system generation from the host of the session.");
 
 
-                // The settings arrive as a flat string-to-string map, and each value is itself a
-                // JSON document that is deserialized separately below.
-                Dictionary<string, string> gameDataDictionary = JsonSerializer.DeserializeFromString<Dictionary<string, string>>(settings.Contents);
-                DataTable gameData = new DataTable(gameDataDictionary, "network-sceneTransistionStorage_startValues");
-                LobbySceneTransition transition = new LobbySceneTransition();
-                // The key names must match the keys the host writes. Only SerializationException
-                // is caught here, so other failures propagate to the caller.
-                transition.solarSystemSettings = JsonSerializer.DeserializeFromString<SolarsystemGenerationRules>(gameData.GetStringValue("solarsystem_settings"));
-                transition.playerStartValues = JsonSerializer.DeserializeFromString<PlayerStartValueNode>(gameData.GetStringValue("player_start_values"));
-                transition.buildingValues = JsonSerializer.DeserializeFromString<List<BuildingValueNode>>(gameData.GetStringValue("buildings_start_values"));
-                transition.techTreeNodes = JsonSerializer.DeserializeFromString<List<TechNode>>(gameData.GetStringValue("techtree_start_values"));
-                transition.cityValues = JsonSerializer.DeserializeFromString<List<CityValueNode>>(gameData.GetStringValue("city_start_values"));
-                transition.townValues = JsonSerializer.DeserializeFromString<List<TownValueNode>>(gameData.GetStringValue("town_start_values"));
-                transition.projectileValues = JsonSerializer.DeserializeFromString<List<ProjectileValueNode>>(gameData.GetStringValue("projectile_start_values"));
-                transition.projectValues = JsonSerializer.DeserializeFromString<List<ProjectNode>>(gameData.GetStringValue("project_start_values"));
-                transition.upgradeNodes = JsonSerializer.DeserializeFromString<List<UpgradeNode>>(gameData.GetStringValue("building_upgrade_values"));
+                LobbySceneTransition transition = readGameStartValues(settings.Contents);
 
 
                 // The event is raised only after every section has been deserialized, so
@@ -279,6 +264,29 @@ namespace Interplanetary
             {
                 m_logger.BufferWarning("Badly formatted solar system generation rules received over the network.", e);
             }
+        }
+        /// <summary>
+        /// Reads the game start values the host sends with the solar system settings (the online guest reads them too).
+        /// </summary>
+        internal static LobbySceneTransition readGameStartValues(string contents)
+        {
+            // The settings arrive as a flat string-to-string map, and each value is itself a
+            // JSON document that is deserialized separately below.
+            Dictionary<string, string> gameDataDictionary = JsonSerializer.DeserializeFromString<Dictionary<string, string>>(contents);
+            DataTable gameData = new DataTable(gameDataDictionary, "network-sceneTransistionStorage_startValues");
+            LobbySceneTransition transition = new LobbySceneTransition();
+            // The key names must match the keys the host writes. Only SerializationException
+            // is caught here, so other failures propagate to the caller.
+            transition.solarSystemSettings = JsonSerializer.DeserializeFromString<SolarsystemGenerationRules>(gameData.GetStringValue("solarsystem_settings"));
+            transition.playerStartValues = JsonSerializer.DeserializeFromString<PlayerStartValueNode>(gameData.GetStringValue("player_start_values"));
+            transition.buildingValues = JsonSerializer.DeserializeFromString<List<BuildingValueNode>>(gameData.GetStringValue("buildings_start_values"));
+            transition.techTreeNodes = JsonSerializer.DeserializeFromString<List<TechNode>>(gameData.GetStringValue("techtree_start_values"));
+            transition.cityValues = JsonSerializer.DeserializeFromString<List<CityValueNode>>(gameData.GetStringValue("city_start_values"));
+            transition.townValues = JsonSerializer.DeserializeFromString<List<TownValueNode>>(gameData.GetStringValue("town_start_values"));
+            transition.projectileValues = JsonSerializer.DeserializeFromString<List<ProjectileValueNode>>(gameData.GetStringValue("projectile_start_values"));
+            transition.projectValues = JsonSerializer.DeserializeFromString<List<ProjectNode>>(gameData.GetStringValue("project_start_values"));
+            transition.upgradeNodes = JsonSerializer.DeserializeFromString<List<UpgradeNode>>(gameData.GetStringValue("building_upgrade_values"));
+            return transition;
         }
         /// <summary>
         /// Kill the session on guest player's game client.

@@ -103,18 +103,7 @@ namespace Interplanetary
         {
             try
             {
-                Dictionary<string, string> gameDataDictionary = JsonSerializer.DeserializeFromString<Dictionary<string, string>>(settings.Contents);
-                DataTable gameData = new DataTable(gameDataDictionary, "network-sceneTransistionStorage_startValues");
-                LobbySceneTransition transition = new LobbySceneTransition();
-                transition.solarSystemSettings = JsonSerializer.DeserializeFromString<SolarsystemGenerationRules>(gameData.GetStringValue("solarsystem_settings"));
-                transition.playerStartValues = JsonSerializer.DeserializeFromString<PlayerStartValueNode>(gameData.GetStringValue("player_start_values"));
-                transition.buildingValues = JsonSerializer.DeserializeFromString<List<BuildingValueNode>>(gameData.GetStringValue("buildings_start_values"));
-                transition.techTreeNodes = JsonSerializer.DeserializeFromString<List<TechNode>>(gameData.GetStringValue("techtree_start_values"));
-                transition.cityValues = JsonSerializer.DeserializeFromString<List<CityValueNode>>(gameData.GetStringValue("city_start_values"));
-                transition.townValues = JsonSerializer.DeserializeFromString<List<TownValueNode>>(gameData.GetStringValue("town_start_values"));
-                transition.projectileValues = JsonSerializer.DeserializeFromString<List<ProjectileValueNode>>(gameData.GetStringValue("projectile_start_values"));
-                transition.projectValues = JsonSerializer.DeserializeFromString<List<ProjectNode>>(gameData.GetStringValue("project_start_values"));
-                transition.upgradeNodes = JsonSerializer.DeserializeFromString<List<UpgradeNode>>(gameData.GetStringValue("building_upgrade_values"));
+                LobbySceneTransition transition = LANGuestLobby.readGameStartValues(settings.Contents);
 
                 if (OnSolarSystemSettingsReceived != null)
                 {
