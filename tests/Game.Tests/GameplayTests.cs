@@ -275,6 +275,25 @@ namespace Game.Tests
 			Assert.Equal(new[] { "scene: VictoryScreen", "label: Victory", "label: Alice", "label: Main menu", "clickable: MainMenu" }, s[4]);
 		}
 
+		// The time slider previews the planets from where they stopped: at 0.5 and 1 Bob's planet moves
+		// along its orbit, back at 0 it is where it was. Alice's end of turn puts it back, so Bob's preview
+		// starts from the same place.
+		[Fact]
+		public void TheTimeSliderMovesThePlanetsFromWhereTheyStopped()
+		{
+			const string Preview = "key T\nrun 300\npoint \"PlayerPlanet 2\"\nslide TimeSlider 0.5\nrun 2\npoint \"PlayerPlanet 2\"\n" +
+				"slide TimeSlider 1\nrun 2\npoint \"PlayerPlanet 2\"\nslide TimeSlider 0\nrun 2\npoint \"PlayerPlanet 2\"\n";
+			string output = Run(Start + Preview + "slide TimeSlider 0.5\nrun 2\n" + EndTurn + Preview, Data());
+			string[] at = output.Split('\n').Where(l => l.StartsWith("pointer on PlayerPlanet 2: ")).ToArray();
+
+			Assert.Equal(8, at.Length);
+			for (int turn = 0; turn < 8; turn += 4)
+			{
+				Assert.Equal(3, at.Skip(turn).Take(3).Distinct().Count());
+				Assert.Equal(at[turn], at[turn + 3]);
+			}
+		}
+
 		// The event log lists the tutorial event: hovering shows its text, a click opens the in-game
 		// tutorial, the window of all events lists it with its turn, and a right click dismisses it. The
 		// overlay opens the orbit-lines checkbox; a resource bar has its tooltip. A right click drops the
