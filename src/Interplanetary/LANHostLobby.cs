@@ -236,12 +236,11 @@ namespace Interplanetary
 
         public void ConnectGuestsToEachOther()
         {
-            m_connection.SendGuestListToAllGuests();
+            var allGuests = Session.Players.FindAll(_player => _player.PlayerId != Session.SessionHost.PlayerId);
+            m_connection.SendGuestListToAllGuests(allGuests);
 
             // Hole punch the NAT of each guest with each other guest, so they can connect to each other
             // and handle the gameplay processing among themselves without the need for a relay server.
-            var allGuests = Session.Players.FindAll(_player => _player.PlayerId != Session.SessionHost.PlayerId);
-
             for (int i = 0; i < allGuests.Count; ++i)
             {
                 var guest_1 = allGuests[i];

@@ -378,19 +378,27 @@ namespace Interplanetary.Internal
             return endPoint;
         }
         /// <summary>
-        /// Send every guest player a list of the end points of the other connected guests.
+        /// Send every guest player of the session a list of the end points of the session's other guests.
         /// </summary>
-        public void SendGuestListToAllGuests()
+        public void SendGuestListToAllGuests(List<MultiplayerPlayer> guests)
         {
-            // The values are copied so the nested loops walk a stable list.
-            List<NetConnection> connectionList = new List<NetConnection>(m_guestConnectionDictionary.Values);
+            // Only the session's guests are listed: a LAN list that found this host is connected
+            // too, but holds no player. The nested loops walk this copy.
+            List<NetConnection> connectionList = new List<NetConnection>();
+            foreach (KeyValuePair<Identifier, NetConnection> item in m_guestConnectionDictionary)
+            {
+                if (guests.Exists(_guest => _guest.PlayerId == item.Key))
+                {
+                    connectionList.Add(item.Value);
+                }
+            }
             foreach (NetConnection guest in connectionList)
             {
                 NetOutgoingMessage message = m_peer.CreateMessage();
                 message.Write((byte)MessageType.GUEST_LIST);
                 // The count excludes the recipient. With four guests, each receives a count of 3
                 // followed by three endpoints.
-                message.Write(m_guestConnectionDictionary.Count - 1);
+                message.Write(connectionList.Count - 1);
                 foreach (NetConnection otherGuest in connectionList)
                 {
                     // The recipient is skipped by endpoint equality, which is how the count above
