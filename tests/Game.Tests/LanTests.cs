@@ -173,10 +173,19 @@ namespace Game.Tests
 			}
 		}
 
-		// A LAN game of Ann (host) and Bob (guest), from the main menu to the first turn on both.
-		static void StartGame(Side host, Side guest)
+		// A LAN game of Ann (host) and Bob (guest), from the main menu to the first turn on both. With
+		// a browser, Cy has the LAN list open, and Bob opens the list and goes back before joining.
+		static void StartGame(Side host, Side guest, Side browser = null)
 		{
 			Host(host, "Gamma", "Ann", "");
+			if (browser != null)
+			{
+				browser.Do("click LAN");
+				guest.Do("click LAN");
+				Pump(() => browser.Screen.Contains("label: Gamma - Ann (1)\n") && guest.Screen.Contains("label: Gamma - Ann (1)\n"), "the session was not listed", host, guest, browser);
+				Pump(10, host, guest, browser);
+				guest.Do("click Back", "run 2");
+			}
 			guest.Do("click LAN", "type PlayerName Bob");
 			Pump(() => guest.Screen.Contains("label: Gamma - Ann (1)\n"), "the session was not listed", host, guest);
 			Pump(10, host, guest);
@@ -186,6 +195,19 @@ namespace Game.Tests
 			host.Do("click StartGame");
 			Pump(() => host.Screen.Contains("scene: GameScene") && guest.Screen.Contains("scene: GameScene"), "the game did not start on both", host, guest);
 			Pump(() => host.Screen.Contains("label: End turn\n") && guest.Screen.Contains("label: End turn\n"), "the first turn did not start on both", host, guest);
+		}
+
+		// Job 3 beside a player who only browses the LAN list, with a guest who had opened it before.
+		[Fact]
+		public void TheGameStartsBesideAnOpenLanList()
+		{
+			using (Side host = new Side())
+			using (Side guest = new Side())
+			using (Side browser = new Side())
+			{
+				StartGame(host, guest, browser);
+				Assert.Contains("scene: LANMainLobby", browser.Do("run 2"));
+			}
 		}
 
 		// The bodies of the solar system, by the names SolarSystemScript gives them: each name is
