@@ -1,4 +1,4 @@
-// The typed commands that stand in for mouse and keyboard (GUIDE.md's host table), one per line.
+// The typed commands that stand in for mouse and keyboard (README.md's host table), one per line.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
