@@ -1,5 +1,5 @@
-// The start: does Unity's part. Finds the data folder, loads MainMenu, runs frames and reads typed
-// commands (see Commands.cs) from standard input; the end of input quits.
+// The start: does Unity's part. Finds the data folder, loads MainMenu (or the --scene given), runs
+// frames and reads typed commands (see Commands.cs) from standard input; the end of input quits.
 using System;
 using System.IO;
 using UnityEngine;
@@ -16,8 +16,8 @@ namespace GameHost
 		// Runs the game on the given commands. Engine state is process-wide: one run per process.
 		public static int Run(string[] args, TextReader input)
 		{
-			string data = null;
-			for (int i = 0; i + 1 < args.Length; i++) if (args[i] == "--data") data = args[i + 1];
+			string data = null, scene = "MainMenu";
+			for (int i = 0; i + 1 < args.Length; i++) if (args[i] == "--data") data = args[i + 1]; else if (args[i] == "--scene") scene = args[i + 1];
 			data = data ?? Environment.GetEnvironmentVariable("INTERPLANETARY_DATA") ?? FindData(Directory.GetCurrentDirectory()) ?? FindData(AppContext.BaseDirectory);
 			if (data == null)
 			{
@@ -28,7 +28,8 @@ namespace GameHost
 			PlayerLoop.settingsFolder = Path.GetDirectoryName(Interplanetary.FilePaths.GetPathToSettingsFile("PlayerPrefs.txt"));
 
 			SceneTable.RegisterAll();
-			PlayerLoop.LoadLevelNow("MainMenu");
+			if (!PlayerLoop.HasScene(scene)) { Console.WriteLine("No scene " + scene); return 1; }
+			PlayerLoop.LoadLevelNow(scene);
 			Commands commands = new Commands(Console.Out);
 			commands.Frames(Commands.FramesPerCommand);
 			string line;

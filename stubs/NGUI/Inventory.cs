@@ -1,8 +1,10 @@
 // Stand-in for the NGUI example inventory (InvBaseItem, InvGameItem, InvEquipment, InvDatabase, UIItemSlot,
 // UIItemStorage) that src's UIEquipmentSlot, UIStorageSlot, EquipItems and EquipRandomItem build on.
-// Written from those callers: item definitions in databases, equipping into a slot, slots that swap on click.
+// Written from those callers: item definitions in databases, equipping into a slot, slots that swap on click,
+// and the model of an equipped item handed to src's InvAttachmentPoint of its slot.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>An item definition held by an InvDatabase.</summary>
@@ -16,6 +18,8 @@ public class InvBaseItem
 	public Slot slot = Slot.None;
 	public int minItemLevel = 1;
 	public int maxItemLevel = 50;
+	/// <summary>The model shown at the attachment point of its slot while the item is equipped.</summary>
+	public GameObject attachment;
 }
 
 /// <summary>One item instance: a definition with a quality (12 grades) and an item level.</summary>
@@ -42,7 +46,7 @@ public class InvGameItem
 	public string name { get { return mBaseItem != null ? mBaseItem.name : null; } }
 }
 
-/// <summary>The items a character wears, one per slot.</summary>
+/// <summary>The items a character wears, one per slot; each slot's InvAttachmentPoint below shows the model of its item.</summary>
 public class InvEquipment : MonoBehaviour
 {
 	[SerializeField] List<InvGameItem> mItems = new List<InvGameItem>();
@@ -64,6 +68,14 @@ public class InvEquipment : MonoBehaviour
 		InvGameItem prev = GetItem(slot);
 		mItems.RemoveAll(i => i.baseItem.slot == slot);
 		if (item != null) mItems.Add(item);
+		// The InvAttachmentPoints of this slot under the equipment (src's class, named here by reflection)
+		// attach the item's model; an emptied slot hands them none.
+		foreach (MonoBehaviour b in GetComponentsInChildren<MonoBehaviour>())
+		{
+			FieldInfo point = b.GetType().Name == "InvAttachmentPoint" ? b.GetType().GetField("slot") : null;
+			if (point != null && (InvBaseItem.Slot)point.GetValue(b) == slot)
+				b.GetType().GetMethod("Attach").Invoke(b, new object[] { item != null ? item.baseItem.attachment : null });
+		}
 		return prev;
 	}
 

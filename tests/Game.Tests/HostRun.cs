@@ -17,15 +17,16 @@ namespace Game.Tests
 			return Directory.CreateTempSubdirectory("interplanetary-home-").FullName;
 		}
 
-		public static string Run(string commands, string home = null, int timeoutSeconds = 180)
+		public static string Run(string commands, string home = null, int timeoutSeconds = 180, string scene = null)
 		{
-			Process process = Start(home ?? NewHome());
+			Process process = Start(home ?? NewHome(), null, scene);
 			process.StandardInput.Write(commands.Replace("\r", "") + "\nquit\n");
 			process.StandardInput.Close();
 			return Finish(process, timeoutSeconds);
 		}
 
-		public static Process Start(string home, string data = null)
+		// Starts at the main menu, or at the scene given (the host's --scene).
+		public static Process Start(string home, string data = null, string scene = null)
 		{
 			ProcessStartInfo info = new ProcessStartInfo("dotnet")
 			{
@@ -37,6 +38,7 @@ namespace Game.Tests
 			info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
 			info.ArgumentList.Add("--data");
 			info.ArgumentList.Add(data ?? Path.Combine(RepoRoot, "data"));
+			if (scene != null) { info.ArgumentList.Add("--scene"); info.ArgumentList.Add(scene); }
 			info.Environment["HOME"] = home;
 			return Process.Start(info);
 		}

@@ -1,4 +1,4 @@
-using UnityEngine;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Game.Tests
@@ -7,40 +7,27 @@ namespace Game.Tests
 	[CollectionDefinition("Engine", DisableParallelization = true)]
 	public class EngineCollection { }
 
-	[Collection("Engine")]
 	public class InventoryTests
 	{
+		// NGUI's example inventory scripts through the host's InventoryExample scene: EquipItems equips the
+		// sword at the start and its model hangs at the right hand; the weapon slot and the first storage
+		// place swap sword and axe, and the model follows; the random item (the shield, with the engine's
+		// fixed seed) hangs at the left hand.
 		[Fact]
-		public void EquipItemsEquipsAtStartAndAnEquipmentSlotSwapsTheHeldItem()
+		public void TheExampleEquipsSwapsAndAttachesItems()
 		{
-			InvEquipment equipment = null;
-			UIEquipmentSlot weaponSlot = null;
-			PlayerLoop.RegisterScene("InventoryTest", () =>
-			{
-				InvDatabase database = new GameObject("Database").AddComponent<InvDatabase>();
-				database.items.Add(new InvBaseItem { id = 1, name = "Sword", slot = InvBaseItem.Slot.Weapon });
-				database.items.Add(new InvBaseItem { id = 2, name = "Axe", slot = InvBaseItem.Slot.Weapon });
-				database.items.Add(new InvBaseItem { id = 3, name = "Helmet", slot = InvBaseItem.Slot.Head });
-				GameObject character = new GameObject("Character");
-				character.AddComponent<EquipItems>().itemIDs = new[] { 1, 3 };
-				equipment = character.AddComponent<InvEquipment>();
-				weaponSlot = new GameObject("WeaponSlot").AddComponent<UIEquipmentSlot>();
-				weaponSlot.equipment = equipment;
-				weaponSlot.slot = InvBaseItem.Slot.Weapon;
-			});
-			PlayerLoop.LoadLevelNow("InventoryTest");
-			PlayerLoop.RunFrames(2);
+			string output = HostRun.Run("screen\npoint RightHand\npoint SwordModel*\nclick WeaponSlot\nclick StorageSlot0\nclick WeaponSlot\n" +
+				"screen\npoint AxeModel*\npoint SwordModel*\nclick EquipRandomItem\npoint LeftHand\npoint ShieldModel*\n", scene: "InventoryExample");
+			string At(string name) { return Regex.Match(output, "pointer on " + Regex.Escape(name) + ": (.*)").Groups[1].Value; }
 
-			Assert.Equal("Sword", equipment.GetItem(InvBaseItem.Slot.Weapon).name);
-			Assert.Equal("Helmet", equipment.GetItem(InvBaseItem.Slot.Head).name);
-			Assert.Null(equipment.GetComponent<EquipItems>());
-
-			weaponSlot.SendMessage("OnClick");
-			Assert.Equal("Sword", UIItemSlot.draggedItem.name);
-			Assert.Null(equipment.GetItem(InvBaseItem.Slot.Weapon));
-			weaponSlot.SendMessage("OnClick");
-			Assert.Equal("Sword", equipment.GetItem(InvBaseItem.Slot.Weapon).name);
-			Assert.Null(UIItemSlot.draggedItem);
+			Assert.Contains("label: Weapon:\nlabel: Sword\nlabel: Storage 0:\nlabel: Axe\n", output);
+			Assert.Contains("label: Weapon:\nlabel: Axe\nlabel: Storage 0:\nlabel: Sword\n", output);
+			Assert.NotEqual("", At("RightHand"));
+			Assert.Equal(At("RightHand"), At("SwordModel(Clone)"));
+			Assert.Equal(At("RightHand"), At("AxeModel(Clone)"));
+			Assert.Contains("no active object: SwordModel*", output);
+			Assert.NotEqual(At("RightHand"), At("LeftHand"));
+			Assert.Equal(At("LeftHand"), At("ShieldModel(Clone)"));
 		}
 	}
 }
