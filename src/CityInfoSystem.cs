@@ -10,7 +10,7 @@ public class CityInfoSystem : MonoBehaviour
 
 	public void InitCityInformationBox(GameObject cityObject)
 	{
-
+		InitCityInformationAgain(cityObject);
 	}
 
 	/// <summary>

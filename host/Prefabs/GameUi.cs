@@ -69,6 +69,7 @@ namespace GameHost.Prefabs
 			info.m_tutorialSystem = Kit.Obj("Tutorial", go).AddComponent<TutorialSystem>();
 			info.m_tutorialSystem.TutorialParent = info.m_tutorialSystem.gameObject;
 			info.m_cityInfoSystem = Kit.Obj("CityInfo", go).AddComponent<CityInfoSystem>();
+			info.m_cityInfoSystem.CityInfoPrefab = CityInfo.Box();
 			info.m_messageSystem = Kit.Obj("Messages", go).AddComponent<MessageSystem>();
 			info.m_messageSystem.transform.localPosition = new Vector3(0f, 300f, 0f);
 			info.m_messageSystem.ErrorMessageParent = info.m_messageSystem.gameObject;
