@@ -77,6 +77,7 @@ public class CityProjectSlot
                 Debug.Log("Project succeeded. " + success_rate_dice + " >= " + project.Success_rate + ".");
                 //Success
                 isReady = true;
+                isActive = true;
             }
             else
             {
@@ -231,7 +232,7 @@ public class ProjectHandler
     {
         for (int i = 0; i < m_projectSlots.Count; i++)
         {
-            if (m_projectSlots[i].project != null)
+            if (m_projectSlots[i].project != null && !m_projectSlots[i].isReady)
             {
                 //Produce project and return restproduction
                 _city.Production = m_projectSlots[i].ProduceProject(_city.Production);

@@ -16,7 +16,7 @@ namespace Game.Tests
 	public class GameplayTests
 	{
 		// A copy of data/ with the seed fixed and the given "file key column value" changes.
-		static string Data(params (string file, string key, int column, string value)[] changes)
+		internal static string Data(params (string file, string key, int column, string value)[] changes)
 		{
 			string dir = Directory.CreateTempSubdirectory("interplanetary-data-").FullName;
 			string source = Path.Combine(HostRun.RepoRoot, "data");
@@ -53,7 +53,7 @@ namespace Game.Tests
 			};
 		}
 
-		static string Run(string commands, string data, int timeoutSeconds = 300)
+		internal static string Run(string commands, string data, int timeoutSeconds = 300)
 		{
 			ProcessStartInfo info = new ProcessStartInfo("dotnet")
 			{
@@ -80,13 +80,13 @@ namespace Game.Tests
 		}
 
 		// From the main menu into a game of Alice and Bob; Alice's turn is on.
-		const string Start = "click Hotseat\nrun 2\ntype PlayerName1 Alice\ntype PlayerName2 Bob\nclick StartGame\nrun 10\n";
+		internal const string Start = "click Hotseat\nrun 2\ntype PlayerName1 Alice\ntype PlayerName2 Bob\nclick StartGame\nrun 10\n";
 
 		// The first click only reminds of research; the second ends the turn.
-		const string EndTurn = "click EndTurn\nclick EndTurn\nrun 2\n";
+		internal const string EndTurn = "click EndTurn\nclick EndTurn\nrun 2\n";
 
 		// A click in the 3D world where the pointer is (select, place, aim).
-		const string WorldClick = "click InputManager(Clone)\nrun 5\n";
+		internal const string WorldClick = "click InputManager(Clone)\nrun 5\n";
 
 		// In the build view: a building from the build menu, held over an object (a city, a building) until
 		// the preview links to its power grid, then put down DX DY pixels off it.
