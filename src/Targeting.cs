@@ -79,6 +79,9 @@ public class Targeting{
         cleanUpTargeting();
 
         m_weaponTargetingPowerBar = GUI_Manager.GetInstance().GetTargetingPowerBar();
+        if (m_weaponTargetingPowerBar != null && _weapon != null) {
+            m_weaponTargetingPowerBar.InitWeaponbarContent(_weapon, _weapon.GetComponent<BaseBuilding>().name);
+        }
 		
         m_targetingWeapon = _weapon;
         if (_weapon != null) {

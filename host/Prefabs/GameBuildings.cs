@@ -45,8 +45,8 @@ namespace GameHost.Prefabs
 				make(BuildingType.CITY, typeof(BuildingCityScript), new Color(0.9f, 0.9f, 0.7f), SoundManager.BuildingPlacement.buildv_kinetic_comms_place),
 				make(BuildingType.MINE_LAND, typeof(BuildingMineScript), new Color(0.7f, 0.5f, 0.3f), SoundManager.BuildingPlacement.buildv_mine_place),
 				make(BuildingType.MINE_WATER, typeof(BuildingMineScript), new Color(0.3f, 0.5f, 0.9f), SoundManager.BuildingPlacement.buildv_mine_water_place),
-				make(BuildingType.POWER_PLANT_SOLAR, typeof(BuildingPowerPlantScript), Color.yellow, SoundManager.BuildingPlacement.buildv_solarplant_place),
-				make(BuildingType.POWER_PLANT_NUCLEAR, typeof(BuildingPowerPlantScript), new Color(0.6f, 1f, 0.3f), SoundManager.BuildingPlacement.buildv_nuclearplant_place),
+				make(BuildingType.POWER_PLANT_SOLAR, typeof(BuildingPowerSolarScript), Color.yellow, SoundManager.BuildingPlacement.buildv_solarplant_place),
+				make(BuildingType.POWER_PLANT_NUCLEAR, typeof(BuildingPowerNuclearScript), new Color(0.6f, 1f, 0.3f), SoundManager.BuildingPlacement.buildv_nuclearplant_place),
 				make(BuildingType.INTELLIGENCE, typeof(BuildingIntelligenceScript), Color.cyan, SoundManager.BuildingPlacement.buildv_rtarray_place),
 				make(BuildingType.COUNTER_INTELLIGENCE, typeof(BuildingCounterIntelligenceScript), new Color(1f, 0f, 1f), SoundManager.BuildingPlacement.buildv_rtarray_place),
 				Defence(make(BuildingType.DEFENCE_KINETIC, typeof(BuildingKineticDefenceScript), Color.gray, SoundManager.BuildingPlacement.buildv_kinetic_comms_place)),
@@ -158,6 +158,7 @@ namespace GameHost.Prefabs
 			go.AddComponent<Rigidbody>();
 			go.AddComponent<SphereCollider>().radius = 0.5f;
 			go.AddComponent<ParticleSystem>();
+			GameWorld.Ambient<ProjectileAmbientVolume>(go, "amb_projectile");
 			p.Explosion = GameBuildings.Particles("Explosion", 2f);
 			p.SplitExplosion = GameBuildings.Particles("SplitExplosion", 1f);
 			p.ForceFieldExplosionPrefab = GameBuildings.Particles("ForceFieldExplosion", 1f);

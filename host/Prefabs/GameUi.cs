@@ -227,6 +227,11 @@ namespace GameHost.Prefabs
 			t.TurnProgressionValue = Kit.Label(bar, "TurnsLeft", "");
 			t.techIcon = Kit.Sprite(bar, "TechIcon", "littleicon_research");
 			t.NewProgressBar = Kit.Obj("Progress", bar).AddComponent<UIFilledSprite>();
+			// The bar's hover area: its completion tooltip, and a click opens the tech tree.
+			GameObject area = Kit.Obj("ResearchBar", t.NewProgressBar.gameObject);
+			Collider(area, 300f, 20f);
+			area.AddComponent<TechnologyBarTooltip>();
+			area.AddComponent<TriggerParentScript>().parentReference = bar;
 		}
 
 		// The name of the current view, and the view buttons' colours.
@@ -374,12 +379,18 @@ namespace GameHost.Prefabs
 			LabelWith<VisibilityValueScript>(i.EnemyIntelligence.gameObject, "Visibility");
 		}
 
-		// The list of the player's weapons. No power bar: Targeting updates one only if the panel holds it, and
-		// the panel's children are hidden while the player aims, where the bar would find no value label.
+		// The list of the player's weapons and the power bar of the chosen one (its name and power), in a frame:
+		// the panel hides its children while the player aims, and the bar, still active in its frame, goes on
+		// finding its labels.
 		public static void WeaponSelect(GameObject root)
 		{
 			GameObject go = Panel(root, "WeaponSelectUI", Views.Targeting);
 			go.AddComponent<WeaponSelectUIScript>();
+			GameObject power = Kit.Obj("WeaponPowerBar", Kit.Sprite(go, "PowerBarFrame", "powerbar_frame").gameObject);
+			power.AddComponent<UISlider>().foreground = Kit.Sprite(power, "Foreground", "powerbar_foreground").transform;
+			power.AddComponent<WeaponPowerBarScript>();
+			LabelWith<WeaponbarNameScript>(power, "WeaponName");
+			LabelWith<WeaponbarValueScript>(power, "WeaponPower");
 			GameObject list = Kit.Obj("WeaponList", go);
 			list.AddComponent<UIDraggablePanel>();
 			WeaponlistController w = list.AddComponent<WeaponlistController>();

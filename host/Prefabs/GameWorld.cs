@@ -74,8 +74,18 @@ namespace GameHost.Prefabs
 			{
 				go.AddComponent<SGT_Planet>();
 				go.AddComponent<DecalController>().CraterDecalsProjector = craters.GetComponent<DS_Decals>();
+				Ambient<PlanetAmbientVolume>(go, "amb_planet");
 			}
 			return go;
+		}
+
+		// A looping ambient sound whose volume the script T sets from the options.
+		public static void Ambient<T>(GameObject go, string clip) where T : MonoBehaviour
+		{
+			AudioSource a = go.AddComponent<AudioSource>();
+			a.clip = Placeholders.Clip(clip, 10f);
+			a.loop = true;
+			go.AddComponent<T>();
 		}
 
 		static GameObject Decals(string name)

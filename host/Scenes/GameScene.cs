@@ -34,6 +34,10 @@ namespace GameHost.Scenes
 			GameUi.Intelligence(ui);
 			GameUi.Build(ui);
 			GameUi.TechTree(ui);
+			// Each registered panel scales with the screen and the Options' interface size (UIScalingScript),
+			// from the place its builder gave it.
+			foreach (AddPanelToManagerScript panel in ui.GetComponentsInChildren<AddPanelToManagerScript>())
+				panel.gameObject.AddComponent<UIScalingScript>();
 
 			GameStart start = Kit.Obj("GameStart").AddComponent<GameStart>();
 			start.SolarSystem = GameWorld.SolarSystem();

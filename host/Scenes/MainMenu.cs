@@ -15,6 +15,11 @@ namespace GameHost.Scenes
 			GameObject background = Kit.Prefab("MenuBackground", "MenuBackgroundPrefab");
 			background.AddComponent<GameSettingsDataInit>();
 			background.AddComponent<Persistence>();
+			// The menu music, through the main menu and the lobbies until the game scene drops the background.
+			AudioSource music = background.AddComponent<AudioSource>();
+			music.clip = Placeholders.Clip("music_mainmenu", 60f);
+			music.loop = true;
+			background.AddComponent<GameStartMusicPlayer>();
 
 			GameObject closer = Kit.Prefab("RouterPortCloser", "RouterPortCloser");
 			closer.AddComponent<UPnPPortCloser>();

@@ -24,7 +24,7 @@ namespace Game.Tests
 		const int Seed = 1;
 		const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
-		sealed class GameContext : AssemblyLoadContext
+		internal sealed class GameContext : AssemblyLoadContext
 		{
 			public GameContext() : base("ai-game") { }
 
@@ -48,6 +48,31 @@ namespace Game.Tests
 
 		readonly ITestOutputHelper m_out;
 		public AiTests(ITestOutputHelper output) { m_out = output; }
+
+		// Runs the host's start in the given load context on the commands that next hands out (null ends the
+		// run), with home as HOME; returns what it printed. The home folder is deleted afterwards.
+		internal static string Run(GameContext context, string home, string data, Func<string> next)
+		{
+			StringWriter output = new StringWriter();
+			TextWriter console = Console.Out;
+			string oldHome = Environment.GetEnvironmentVariable("HOME");
+			RemoteCertificateValidationCallback oldPolicy = ServicePointManager.ServerCertificateValidationCallback;
+			try
+			{
+				Console.SetOut(output);
+				Environment.SetEnvironmentVariable("HOME", home);
+				Type program = context.LoadFromAssemblyName(new AssemblyName("Host")).GetType("GameHost.Program");
+				program.GetMethod("Run").Invoke(null, new object[] { new[] { "--data", data }, new Script(next) });
+			}
+			finally
+			{
+				Console.SetOut(console);
+				Environment.SetEnvironmentVariable("HOME", oldHome);
+				ServicePointManager.ServerCertificateValidationCallback = oldPolicy;
+				Directory.Delete(home, true);
+			}
+			return output.ToString();
+		}
 
 		[Fact]
 		public void TwoAiPlayersResearchBuildLinkAimAndFireRoundAfterRound()
@@ -109,10 +134,7 @@ namespace Game.Tests
 				return look.Round > 4 || step > 1000 ? null : "run 30";
 			}
 
-			StringWriter output = new StringWriter();
-			TextWriter console = Console.Out;
-			string home = HostRun.NewHome(), oldHome = Environment.GetEnvironmentVariable("HOME");
-			RemoteCertificateValidationCallback oldPolicy = ServicePointManager.ServerCertificateValidationCallback;
+			string home = HostRun.NewHome();
 			// The repo's data with a fixed solar system seed in place of "time", so the run repeats.
 			string data = Path.Combine(home, "data");
 			foreach (string file in Directory.GetFiles(Path.Combine(HostRun.RepoRoot, "data"), "*", SearchOption.AllDirectories))
@@ -123,21 +145,7 @@ namespace Game.Tests
 			}
 			string rules = Path.Combine(data, "Data", "solar_system_generation_rules.txt");
 			File.WriteAllText(rules, Regex.Replace(File.ReadAllText(rules), @"(?m)^random_seed\t.*$", "random_seed\t" + Seed));
-			try
-			{
-				Console.SetOut(output);
-				Environment.SetEnvironmentVariable("HOME", home);
-				Type program = context.LoadFromAssemblyName(new AssemblyName("Host")).GetType("GameHost.Program");
-				program.GetMethod("Run").Invoke(null, new object[] { new[] { "--data", data }, new Script(Next) });
-			}
-			finally
-			{
-				Console.SetOut(console);
-				Environment.SetEnvironmentVariable("HOME", oldHome);
-				ServicePointManager.ServerCertificateValidationCallback = oldPolicy;
-				Directory.Delete(home, true);
-			}
-			string log = output.ToString();
+			string log = Run(context, home, data, Next);
 			foreach (Look l in looks.Where((l, i) => i == 0 || l.Round != looks[i - 1].Round || l.Status != looks[i - 1].Status))
 				m_out.WriteLine("round " + l.Round + " " + l.Status + ": " + string.Join("; ", l.Players.Select(p => p.Name + " material " + p.Material + " energy " + p.Energy +
 					" research " + p.Research + " population " + p.Population + " projectiles " + p.Projectiles + " buildings " + string.Join(",", p.Buildings))));

@@ -16,7 +16,7 @@ namespace Game.Tests
 	public class GameplayTests
 	{
 		// A copy of data/ with the seed fixed and the given "file key column value" changes.
-		static string Data(params (string file, string key, int column, string value)[] changes)
+		internal static string Data(params (string file, string key, int column, string value)[] changes)
 		{
 			string dir = Directory.CreateTempSubdirectory("interplanetary-data-").FullName;
 			string source = Path.Combine(HostRun.RepoRoot, "data");
@@ -42,7 +42,7 @@ namespace Game.Tests
 
 		// The railgun slug (column 1 of projectile_values.txt): fast, planet-wide, of the given damage to
 		// buildings and to city population.
-		static (string, string, int, string)[] Railgun(int damage, int population)
+		internal static (string, string, int, string)[] Railgun(int damage, int population)
 		{
 			return new[]
 			{
@@ -53,7 +53,7 @@ namespace Game.Tests
 			};
 		}
 
-		static string Run(string commands, string data, int timeoutSeconds = 300)
+		internal static string Run(string commands, string data, int timeoutSeconds = 300)
 		{
 			ProcessStartInfo info = new ProcessStartInfo("dotnet")
 			{
@@ -80,10 +80,10 @@ namespace Game.Tests
 		}
 
 		// From the main menu into a game of Alice and Bob; Alice's turn is on.
-		const string Start = "click Hotseat\nrun 2\ntype PlayerName1 Alice\ntype PlayerName2 Bob\nclick StartGame\nrun 10\n";
+		internal const string Start = "click Hotseat\nrun 2\ntype PlayerName1 Alice\ntype PlayerName2 Bob\nclick StartGame\nrun 10\n";
 
 		// The first click only reminds of research; the second ends the turn.
-		const string EndTurn = "click EndTurn\nclick EndTurn\nrun 2\n";
+		internal const string EndTurn = "click EndTurn\nclick EndTurn\nrun 2\n";
 
 		// A click in the 3D world where the pointer is (select, place, aim).
 		const string WorldClick = "click InputManager(Clone)\nrun 5\n";
@@ -96,10 +96,10 @@ namespace Game.Tests
 		}
 
 		// Alice's first turn in the build view: a railgun by her city Basalt.
-		static readonly string AliceBuildsARailgun = "key B\nrun 90\n" + PlaceBy("Basalt*", "Railgun", 0, 40);
+		internal static readonly string AliceBuildsARailgun = "key B\nrun 90\n" + PlaceBy("Basalt*", "Railgun", 0, 40);
 
 		// Round 2 for Alice: the railgun from the targeting view at Bob's planet.
-		const string AliceFires = "key T\nrun 60\nclick Weapon1\nrun 5\npoint \"PlayerPlanet 2\"\nrun 5\n" + WorldClick;
+		internal const string AliceFires = "key T\nrun 60\nclick Weapon1\nrun 5\npoint \"PlayerPlanet 2\"\nrun 5\n" + WorldClick;
 
 		// Alice builds a railgun by her city and researches Materials (+10% material); both end their
 		// turns. After the action phase the railgun is built and the research done; she fires at Bob's
