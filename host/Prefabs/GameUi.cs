@@ -189,7 +189,10 @@ namespace GameHost.Prefabs
 			city.citySilhouette = PrefabSprite("CitySilhouette", "populationline_city");
 			p.populationArea = area;
 			GameObject total = Kit.Prefab("AllPopulationInfo");
-			total.AddComponent<OverallPopulationInfoScript>().MyTextLabel = Kit.Label(total, "Population", "");
+			OverallPopulationInfoScript info = total.AddComponent<OverallPopulationInfoScript>();
+			info.MyTextLabel = Kit.Label(total, "TotalPopulation", "");
+			Collider(info.MyTextLabel.gameObject, 200f, 22f);
+			info.MyTextLabel.gameObject.AddComponent<OverallPopulationToolTip>().MyParent = info;
 			p.AllPopulationInfo = total;
 		}
 

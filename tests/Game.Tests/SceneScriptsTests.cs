@@ -35,6 +35,13 @@ namespace Game.Tests
 			Assert.Contains("label: Materials", s[1]);
 		}
 
+		// Hovering the total population tells what it counts.
+		[Fact]
+		public void TheTotalPopulationHasItsTooltip()
+		{
+			Assert.Contains("label: Our total populaton and its growth.", HostRun.Run(Game + "hover TotalPopulation on\nrun 60\nscreen"));
+		}
+
 		// The menu music plays in the main menu and the lobbies at master x music volume; in a game the
 		// planets' ambient sound plays at master x ambient volume, as set in the game's Options.
 		[Fact]
