@@ -288,6 +288,11 @@ namespace GameHost.Prefabs
 			c.ToggleButton = toggle.AddComponent<ChatboxToggle>();
 			c.ToggleButton.Chatbox = c;
 			c.NewMessageIcon = Kit.Sprite(go, "NewMessage", "chat_new_message").gameObject;
+			Collider(c.NewMessageIcon, 30f, 30f);
+			c.NewMessageIcon.AddComponent<ChatboxNewMessage>();
+			ChatSendButton send = Kit.Button(go, "ChatSend", "Send", new Vector3(200f, 0f, 0f)).AddComponent<ChatSendButton>();
+			send.Chatbox = c;
+			send.ChatInput = c.ChatInput.label;
 			c.PlayerIconParent = Kit.Obj("PlayerIcons", go);
 			GameObject icon = Kit.Prefab("ChatPlayerIcon");
 			ChatboxPlayerIcon i = icon.AddComponent<ChatboxPlayerIcon>();

@@ -14,7 +14,7 @@ namespace Game.Tests
 	public class LanTests
 	{
 		// One host process: Do types commands, then `screen`, and waits for that screen.
-		sealed class Side : IDisposable
+		internal sealed class Side : IDisposable
 		{
 			readonly Process m_process;
 			readonly StringBuilder m_output = new StringBuilder();
@@ -90,7 +90,7 @@ namespace Game.Tests
 		}
 
 		// Runs frames on each side in turn until the condition holds (about 10 s of real time at most).
-		static void Pump(Func<bool> until, string what, params Side[] sides)
+		internal static void Pump(Func<bool> until, string what, params Side[] sides)
 		{
 			for (int i = 0; i < 200; i++)
 			{
@@ -174,7 +174,7 @@ namespace Game.Tests
 		}
 
 		// A LAN game of Ann (host) and Bob (guest), from the main menu to the first turn on both.
-		static void StartGame(Side host, Side guest)
+		internal static void StartGame(Side host, Side guest)
 		{
 			Host(host, "Gamma", "Ann", "");
 			guest.Do("click LAN", "type PlayerName Bob");
