@@ -388,8 +388,8 @@ namespace GameHost.Prefabs
 		}
 
 		// The list of the player's weapons and the power bar of the chosen one (its name and power), in a frame:
-		// the panel hides its children while the player aims, and the bar, still active in its frame, goes on
-		// finding its labels.
+		// while the player aims the panel hides its direct children, the frame, and the bar itself stays active
+		// and finds its labels when Targeting updates it.
 		public static void WeaponSelect(GameObject root)
 		{
 			GameObject go = Panel(root, "WeaponSelectUI", Views.Targeting);

@@ -11,10 +11,10 @@ namespace Game.Tests
 	// LAN play between two host processes on this machine, each driven from the host's start. The
 	// host process runs frames only while it works through typed commands, so the two sides are
 	// stepped in turn (Pump) while the network does its part in real time.
-	public class LanTests
+	public partial class LanTests
 	{
 		// One host process: Do types commands, then `screen`, and waits for that screen.
-		internal sealed class Side : IDisposable
+		sealed class Side : IDisposable
 		{
 			readonly Process m_process;
 			readonly StringBuilder m_output = new StringBuilder();
@@ -90,7 +90,7 @@ namespace Game.Tests
 		}
 
 		// Runs frames on each side in turn until the condition holds (about 10 s of real time at most).
-		internal static void Pump(Func<bool> until, string what, params Side[] sides)
+		static void Pump(Func<bool> until, string what, params Side[] sides)
 		{
 			for (int i = 0; i < 200; i++)
 			{
@@ -174,7 +174,7 @@ namespace Game.Tests
 		}
 
 		// A LAN game of Ann (host) and Bob (guest), from the main menu to the first turn on both.
-		internal static void StartGame(Side host, Side guest)
+		static void StartGame(Side host, Side guest)
 		{
 			Host(host, "Gamma", "Ann", "");
 			guest.Do("click LAN", "type PlayerName Bob");

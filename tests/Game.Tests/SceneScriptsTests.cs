@@ -57,18 +57,18 @@ namespace Game.Tests
 	}
 
 	// In a LAN game, a message that comes while the chat box is closed lights the new message icon, whose click
-	// opens the box; the send button tells what it does.
-	public class ChatSceneScriptsTests
+	// opens the box; the send button tells what it does. A part of LanTests, whose runs take the same ports.
+	public partial class LanTests
 	{
 		[Fact]
 		public void TheNewMessageIconOpensTheChatAndTheSendButtonHasItsTooltip()
 		{
-			using (LanTests.Side host = new LanTests.Side())
-			using (LanTests.Side guest = new LanTests.Side())
+			using (Side host = new Side())
+			using (Side guest = new Side())
 			{
-				LanTests.StartGame(host, guest);
+				StartGame(host, guest);
 				host.Do("type ChatInput Hello Bob");
-				LanTests.Pump(() => guest.Screen.Contains("Ann: Hello Bob"), "the guest did not get the message", host, guest);
+				Pump(() => guest.Screen.Contains("Ann: Hello Bob"), "the guest did not get the message", host, guest);
 				Assert.Contains(", NewMessage", guest.Screen);
 				Assert.Contains("label: Send chat message to all other players.", guest.Do("hover ChatSend on", "run 60"));
 				Assert.DoesNotContain(", NewMessage", guest.Do("hover ChatSend off", "click NewMessage"));
