@@ -190,7 +190,10 @@ namespace GameHost.Prefabs
 			city.citySilhouette = PrefabSprite("CitySilhouette", "populationline_city");
 			p.populationArea = area;
 			GameObject total = Kit.Prefab("AllPopulationInfo");
-			total.AddComponent<OverallPopulationInfoScript>().MyTextLabel = Kit.Label(total, "Population", "");
+			OverallPopulationInfoScript info = total.AddComponent<OverallPopulationInfoScript>();
+			info.MyTextLabel = Kit.Label(total, "TotalPopulation", "");
+			Collider(info.MyTextLabel.gameObject, 200f, 22f);
+			info.MyTextLabel.gameObject.AddComponent<OverallPopulationToolTip>().MyParent = info;
 			p.AllPopulationInfo = total;
 		}
 
@@ -228,6 +231,11 @@ namespace GameHost.Prefabs
 			t.TurnProgressionValue = Kit.Label(bar, "TurnsLeft", "");
 			t.techIcon = Kit.Sprite(bar, "TechIcon", "littleicon_research");
 			t.NewProgressBar = Kit.Obj("Progress", bar).AddComponent<UIFilledSprite>();
+			// The bar's hover area: its completion tooltip, and a click opens the tech tree.
+			GameObject area = Kit.Obj("ResearchBar", t.NewProgressBar.gameObject);
+			Collider(area, 300f, 20f);
+			area.AddComponent<TechnologyBarTooltip>();
+			area.AddComponent<TriggerParentScript>().parentReference = bar;
 		}
 
 		// The name of the current view, and the view buttons' colours.
@@ -281,6 +289,11 @@ namespace GameHost.Prefabs
 			c.ToggleButton = toggle.AddComponent<ChatboxToggle>();
 			c.ToggleButton.Chatbox = c;
 			c.NewMessageIcon = Kit.Sprite(go, "NewMessage", "chat_new_message").gameObject;
+			Collider(c.NewMessageIcon, 30f, 30f);
+			c.NewMessageIcon.AddComponent<ChatboxNewMessage>();
+			ChatSendButton send = Kit.Button(go, "ChatSend", "Send", new Vector3(200f, 0f, 0f)).AddComponent<ChatSendButton>();
+			send.Chatbox = c;
+			send.ChatInput = c.ChatInput.label;
 			c.PlayerIconParent = Kit.Obj("PlayerIcons", go);
 			GameObject icon = Kit.Prefab("ChatPlayerIcon");
 			ChatboxPlayerIcon i = icon.AddComponent<ChatboxPlayerIcon>();
@@ -375,12 +388,18 @@ namespace GameHost.Prefabs
 			LabelWith<VisibilityValueScript>(i.EnemyIntelligence.gameObject, "Visibility");
 		}
 
-		// The list of the player's weapons. No power bar: Targeting updates one only if the panel holds it, and
-		// the panel's children are hidden while the player aims, where the bar would find no value label.
+		// The list of the player's weapons and the power bar of the chosen one (its name and power), in a frame:
+		// while the player aims the panel hides its direct children, the frame, and the bar itself stays active
+		// and finds its labels when Targeting updates it.
 		public static void WeaponSelect(GameObject root)
 		{
 			GameObject go = Panel(root, "WeaponSelectUI", Views.Targeting);
 			go.AddComponent<WeaponSelectUIScript>();
+			GameObject power = Kit.Obj("WeaponPowerBar", Kit.Sprite(go, "PowerBarFrame", "powerbar_frame").gameObject);
+			power.AddComponent<UISlider>().foreground = Kit.Sprite(power, "Foreground", "powerbar_foreground").transform;
+			power.AddComponent<WeaponPowerBarScript>();
+			LabelWith<WeaponbarNameScript>(power, "WeaponName");
+			LabelWith<WeaponbarValueScript>(power, "WeaponPower");
 			GameObject list = Kit.Obj("WeaponList", go);
 			list.AddComponent<UIDraggablePanel>();
 			WeaponlistController w = list.AddComponent<WeaponlistController>();

@@ -42,7 +42,7 @@ namespace Game.Tests
 
 		// The railgun slug (column 1 of projectile_values.txt): fast, planet-wide, of the given damage to
 		// buildings and to city population.
-		static (string, string, int, string)[] Railgun(int damage, int population)
+		internal static (string, string, int, string)[] Railgun(int damage, int population)
 		{
 			return new[]
 			{
@@ -96,10 +96,10 @@ namespace Game.Tests
 		}
 
 		// Alice's first turn in the build view: a railgun by her city Basalt.
-		static readonly string AliceBuildsARailgun = "key B\nrun 90\n" + PlaceBy("Basalt*", "Railgun", 0, 40);
+		internal static readonly string AliceBuildsARailgun = "key B\nrun 90\n" + PlaceBy("Basalt*", "Railgun", 0, 40);
 
 		// Round 2 for Alice: the railgun from the targeting view at Bob's planet.
-		const string AliceFires = "key T\nrun 60\nclick Weapon1\nrun 5\npoint \"PlayerPlanet 2\"\nrun 5\n" + WorldClick;
+		internal const string AliceFires = "key T\nrun 60\nclick Weapon1\nrun 5\npoint \"PlayerPlanet 2\"\nrun 5\n" + WorldClick;
 
 		// Alice builds a railgun by her city and researches Materials (+10% material); both end their
 		// turns. After the action phase the railgun is built and the research done; she fires at Bob's

@@ -11,7 +11,7 @@ namespace Game.Tests
 	// LAN play between two host processes on this machine, each driven from the host's start. The
 	// host process runs frames only while it works through typed commands, so the two sides are
 	// stepped in turn (Pump) while the network does its part in real time.
-	public class LanTests
+	public partial class LanTests
 	{
 		// One host process: Do types commands, then `screen`, and waits for that screen.
 		sealed class Side : IDisposable
