@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -55,21 +54,7 @@ namespace Game.Tests
 
 		internal static string Run(string commands, string data, int timeoutSeconds = 300)
 		{
-			ProcessStartInfo info = new ProcessStartInfo("dotnet")
-			{
-				RedirectStandardInput = true,
-				RedirectStandardOutput = true,
-				RedirectStandardError = true,
-				UseShellExecute = false,
-			};
-			info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
-			info.ArgumentList.Add("--data");
-			info.ArgumentList.Add(data);
-			info.Environment["HOME"] = HostRun.NewHome();
-			Process process = Process.Start(info);
-			process.StandardInput.Write(commands.Replace("\r", "") + "\nquit\n");
-			process.StandardInput.Close();
-			return HostRun.Finish(process, timeoutSeconds);
+			return HostRun.Run(commands, null, timeoutSeconds, data: data);
 		}
 
 		static List<string[]> Screens(string output) { return HotseatTests.Screens(output); }

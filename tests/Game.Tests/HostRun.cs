@@ -17,9 +17,9 @@ namespace Game.Tests
 			return Directory.CreateTempSubdirectory("interplanetary-home-").FullName;
 		}
 
-		public static string Run(string commands, string home = null, int timeoutSeconds = 180, string scene = null)
+		public static string Run(string commands, string home = null, int timeoutSeconds = 180, string scene = null, string data = null)
 		{
-			Process process = Start(home ?? NewHome(), null, scene);
+			Process process = Start(home ?? NewHome(), data, scene);
 			process.StandardInput.Write(commands.Replace("\r", "") + "\nquit\n");
 			process.StandardInput.Close();
 			return Finish(process, timeoutSeconds);
