@@ -11,7 +11,7 @@ namespace Game.Tests
 	// LAN play between two host processes on this machine, each driven from the host's start. The
 	// host process runs frames only while it works through typed commands, so the two sides are
 	// stepped in turn (Pump) while the network does its part in real time.
-	public partial class LanTests
+	public class LanTests
 	{
 		// One host process: Do types commands, then `screen`, and waits for that screen.
 		sealed class Side : IDisposable
@@ -271,9 +271,9 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 5: chat both ways; then the guest quits, and the host is told the connection to the
-		// other player was lost (a plain disconnect ends the game in DisconnectedDialog), whose button
-		// leads back to the main menu.
+		// Job 5: chat both ways (the guest's closed chat box shows the new message icon); then the guest
+		// quits, and the host is told the connection to the other player was lost (a plain disconnect ends
+		// the game in DisconnectedDialog), whose button leads back to the main menu.
 		[Fact]
 		public void ChatCrossesAndADisconnectIsReported()
 		{
@@ -283,6 +283,12 @@ namespace Game.Tests
 				StartGame(host, guest);
 				host.Do("type ChatInput Hello Bob");
 				Pump(() => guest.Screen.Contains("Ann: Hello Bob"), "the guest did not get the message", host, guest);
+				// The message came while the guest's chat box was closed: the new message icon lights, and
+				// its click opens the box; the send button tells what it does.
+				Assert.Contains(", NewMessage", guest.Screen);
+				Assert.Contains("label: Send chat message to all other players.", guest.Do("hover ChatSend on", "run 60"));
+				Assert.DoesNotContain(", NewMessage", guest.Do("hover ChatSend off", "click NewMessage"));
+				Assert.DoesNotContain("Exception", guest.Output);
 				guest.Do("type ChatInput Hi Ann");
 				Pump(() => host.Screen.Contains("Bob: Hi Ann"), "the host did not get the message", host, guest);
 				Assert.Contains("Ann: Hello Bob", host.Screen);

@@ -56,27 +56,6 @@ namespace Game.Tests
 		}
 	}
 
-	// In a LAN game, a message that comes while the chat box is closed lights the new message icon, whose click
-	// opens the box; the send button tells what it does. A part of LanTests, whose runs take the same ports.
-	public partial class LanTests
-	{
-		[Fact]
-		public void TheNewMessageIconOpensTheChatAndTheSendButtonHasItsTooltip()
-		{
-			using (Side host = new Side())
-			using (Side guest = new Side())
-			{
-				StartGame(host, guest);
-				host.Do("type ChatInput Hello Bob");
-				Pump(() => guest.Screen.Contains("Ann: Hello Bob"), "the guest did not get the message", host, guest);
-				Assert.Contains(", NewMessage", guest.Screen);
-				Assert.Contains("label: Send chat message to all other players.", guest.Do("hover ChatSend on", "run 60"));
-				Assert.DoesNotContain(", NewMessage", guest.Do("hover ChatSend off", "click NewMessage"));
-				Assert.DoesNotContain("Exception", guest.Output);
-			}
-		}
-	}
-
 	// The Options' interface size slider scales the game's panels: the game runs in this process (in a
 	// load context of its own, as AiTests' does), and the resource bar panel's scale is read between commands.
 	[Collection("Engine")]
