@@ -1336,6 +1336,8 @@ public class GameManager
 
     public void GameRoundStartInit()
     {
+        // Where the action phase has ended, the round begins: the time slider replays from here.
+        CurrentTimeStateHandler.SaveTimeState();
         m_network.PlayerStartingTurn();
         m_network.SetActionviewStateForNetwork(false);
 

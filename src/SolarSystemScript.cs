@@ -240,11 +240,6 @@ public class SolarSystemScript : MonoBehaviour
         {
             m_planets[i].GetComponent<CelestialBody>().SetCelestialBodyMoving(isMoving);
         }
-        // Where the planets stop, the players' phase begins: the time slider replays from here.
-        if (!isMoving)
-        {
-            GameManager.GetCurrentGameManager.CurrentTimeStateHandler.SaveTimeState();
-        }
     }
 
     public void TogglePlanetOrbitsVisible(bool isVisible)

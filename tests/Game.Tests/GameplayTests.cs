@@ -263,21 +263,24 @@ namespace Game.Tests
 
 		// The time slider previews the planets from where they stopped: at 0.5 and 1 Bob's planet moves
 		// along its orbit, back at 0 it is where it was. Alice's end of turn puts it back, so Bob's preview
-		// starts from the same place.
+		// starts from the same place. Round 2 starts where the action phase left the planets, not where
+		// round 1 began.
 		[Fact]
 		public void TheTimeSliderMovesThePlanetsFromWhereTheyStopped()
 		{
 			const string Preview = "key T\nrun 300\npoint \"PlayerPlanet 2\"\nslide TimeSlider 0.5\nrun 2\npoint \"PlayerPlanet 2\"\n" +
 				"slide TimeSlider 1\nrun 2\npoint \"PlayerPlanet 2\"\nslide TimeSlider 0\nrun 2\npoint \"PlayerPlanet 2\"\n";
-			string output = Run(Start + Preview + "slide TimeSlider 0.5\nrun 2\n" + EndTurn + Preview, Data());
+			string output = Run(Start + Preview + "slide TimeSlider 0.5\nrun 2\n" + EndTurn + Preview + EndTurn +
+				"until \"Turn: 2\"\nrun 2\n" + Preview, Data());
 			string[] at = output.Split('\n').Where(l => l.StartsWith("pointer on PlayerPlanet 2: ")).ToArray();
 
-			Assert.Equal(8, at.Length);
-			for (int turn = 0; turn < 8; turn += 4)
+			Assert.Equal(12, at.Length);
+			for (int turn = 0; turn < 12; turn += 4)
 			{
 				Assert.Equal(3, at.Skip(turn).Take(3).Distinct().Count());
 				Assert.Equal(at[turn], at[turn + 3]);
 			}
+			Assert.NotEqual(at[0], at[8]);
 		}
 
 		// The event log lists the tutorial event: hovering shows its text, a click opens the in-game
