@@ -4,6 +4,7 @@ using UnityEngine;
 public class BuildModule : AIModules
 {
     private List<TicketBuild> m_buildTickets;
+    private TicketBuild m_connectedTicket;
 
     public BuildModule(AITicketHandler _ticketHandler)
     {
@@ -26,8 +27,9 @@ public class BuildModule : AIModules
             {
                 // A new power plant takes the first unpowered building from the shared list, so
                 // that building is not handed to another plant.
-                if(m_buildTickets[0].GetBuilding().GetComponent<BuildingUnderConstScript>().GetActualBuildingPrefab().GetComponent<BuildingPowerPlantScript>() != null && _unpowered.Count > 0)
+                if(m_buildTickets[0] != m_connectedTicket && m_buildTickets[0].GetBuilding().GetComponent<BuildingUnderConstScript>().GetActualBuildingPrefab().GetComponent<BuildingPowerPlantScript>() != null && _unpowered.Count > 0)
                 {
+                    m_connectedTicket = m_buildTickets[0];
                     m_buildTickets[0].SetBuildingToConnect(_unpowered[0].GetBuilding());
                     _unpowered.RemoveAt(0);
                 }
