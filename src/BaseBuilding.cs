@@ -687,17 +687,21 @@ public class BaseBuilding : MonoBehaviour {
 	
 	/// <summary>
 	/// Repairs only when both resources can be paid. If material is taken and energy then runs
-	/// short, the shown code gives the material back nowhere.
+	/// short, the material is given back.
 	/// </summary>
 	public void RepairLocalBuilding() {
 		if(Hitpoints < StartHealth) {
-			if(m_buildingOwnerPlayer.UsePlayerMaterial(Material_cost_repair) && m_buildingOwnerPlayer.UsePlayerEnergy(Energy_cost_repair)) {
+			bool materialPaid = m_buildingOwnerPlayer.UsePlayerMaterial(Material_cost_repair);
+			if(materialPaid && m_buildingOwnerPlayer.UsePlayerEnergy(Energy_cost_repair)) {
 				Hitpoints = StartHealth;
 				BuildingWorldIcon.GetComponent<BuildingIconScript>().UpdateBuildingHealth(Hitpoints);
 				GUI_Manager.GetInstance().GetRecourceSystem().UpdateRecourceUI();
 				NetworkMultiplayer.TellServerBuildingWasRepaired(gameObject);
 				GUI_Manager.GetInstance().GetMessageSystem().InitMessageSystemMessage(MessageSystem.MessageSystemTypes.infomessage, "Building repaired");
 			} else {
+				if(materialPaid) {
+					m_buildingOwnerPlayer.YieldPlayer(Material_cost_repair, 0, 0, 0, 0);
+				}
 				GUI_Manager.GetInstance().GetMessageSystem().InitMessageSystemMessage(MessageSystem.MessageSystemTypes.errormessage, "Not enough resources to repair this building");
 				SoundManager.GetCurrentSoundManager().PlaySoundEffect(SoundManager.SoundEffectLibrary.prompt_insfenergy);
 			}
