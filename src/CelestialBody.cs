@@ -549,9 +549,11 @@ public class CelestialBody : MonoBehaviour
 
         m_buildings.Add(building);
 
-        // Rebuilds the owner's player planet grid, not necessarily this planet's grid, with this
-        // planet's buildings.
-        m_planetOwner.GetPlayerPlanet().GetComponent<PlayerPlanetScript>().PowerGrid.CreatePowerGrid(m_buildings);
+        // Rebuilds this planet's own grid, when it has one, with this planet's buildings.
+        if (GetComponent<PlayerPlanetScript>())
+        {
+            GetComponent<PlayerPlanetScript>().PowerGrid.CreatePowerGrid(m_buildings);
+        }
         return building;
     }
     /// <summary>
@@ -714,17 +716,22 @@ public class CelestialBody : MonoBehaviour
 
         // Pointers share the orbit material instance, so colour and fade changes on the orbit also
         // apply to them.
-        _orbitDir_f.renderer.material = m_orbitMaterial;
-        _orbitDir_b.renderer.material = m_orbitMaterial;
+        if (_orbitDir_f != null)
+            _orbitDir_f.renderer.material = m_orbitMaterial;
+        if (_orbitDir_b != null)
+            _orbitDir_b.renderer.material = m_orbitMaterial;
     }
 
     public void ShowPlanetOrbit(bool isVisible)
     {
         if (gameObject.GetComponent<SunScript>() == null)
         {
-            _orbitObject.renderer.enabled = isVisible;
-            _orbitDir_f.renderer.enabled = isVisible;
-            _orbitDir_b.renderer.enabled = isVisible;
+            if (_orbitObject != null)
+                _orbitObject.renderer.enabled = isVisible;
+            if (_orbitDir_f != null)
+                _orbitDir_f.renderer.enabled = isVisible;
+            if (_orbitDir_b != null)
+                _orbitDir_b.renderer.enabled = isVisible;
         }
     }
 
