@@ -49,11 +49,13 @@ public class CodexUI : MonoBehaviour
 		if (m_codexEntries == null)
 			m_codexEntries = new List<CodexEntry>();
 
-		// Clearing empties the previous list before the reference is replaced; if it were the same
-		// list as the controller's, the incoming entries would be lost.
-		m_codexEntries.Clear();
+		// Clearing empties the previous list before the reference is replaced, unless it is the
+		// same list as the incoming one.
+		if (m_codexEntries != _codexList)
+			m_codexEntries.Clear();
 		m_codexEntries = _codexList;
-		// Rows are added with no removal, so each refill lays new rows on top of the old ones.
+		// Old rows are removed before the new ones are added.
+		clearOldEntries();
 		generateCodexEntries();
 		// Init with first entry
 		showCodex(m_codexEntries[0]);
@@ -81,7 +83,8 @@ public class CodexUI : MonoBehaviour
 	/// </summary>
 	private void clearOldEntries()
 	{
-
+		foreach (CodexListObject row in CodexParent.GetComponentsInChildren<CodexListObject>(true))
+			Destroy(row.gameObject);
 	}
 
 	/// <summary>

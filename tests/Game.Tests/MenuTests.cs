@@ -154,17 +154,19 @@ namespace Game.Tests
 			Assert.Contains("OpenURL: http://goo.gl/Jbvgji", output);
 		}
 
-		// Every building entry shows its name, values and description from the English texts.
+		// Every building entry shows its name, values and description from the English texts, also when
+		// the pause menu's Codex button is clicked again while the codex is open.
 		[Fact]
 		public void TheCodexShowsEveryBuildingsTextsAndValuesAndMainMenuLeadsToANewGame()
 		{
 			string[] buildings = { "Reactor", "Solarfarm", "Mine", "Telescope", "Datahub", "Flak", "Shield", "Railgun", "Laser", "Launcher", "Meteor", "Sunlance" };
-			string output = HostRun.Run(Game + "click Codex\n" + string.Concat(buildings.Select(b => "click " + b + "\nscreen\n")) + "click CloseCodex\nscreen\nclick MainMenu\nscreen\nclick Hotseat\nclick StartGame\nrun 5\nscreen");
+			string output = HostRun.Run(Game + "click Codex\nclick Codex\n" + string.Concat(buildings.Select(b => "click " + b + "\nscreen\n")) + "click CloseCodex\nscreen\nclick MainMenu\nscreen\nclick Hotseat\nclick StartGame\nrun 5\nscreen");
 			string[] screens = output.Split("scene: ").Skip(1).ToArray();
 			Assert.Contains("CloseCodex, " + string.Join(", ", buildings) + "\n", screens[0]);
 			Assert.Contains("label: Railgun\nlabel: Hitpoints: 100\\nStealth rating: 10\\n\\nFiring cost (energy): 20\\nDamage (buildings): 30 per piece", screens[7]);
 			Assert.Contains("label: A magnetic rail hurls a heavy slug across the system.\\nOn impact the slug breaks", screens[7]);
 			Assert.DoesNotContain("_non_", output);
+			Assert.DoesNotContain("Exception", output);
 			Assert.DoesNotContain("label: Sunlance", screens[12]);
 			// The pause menu's Main menu button leads back, and a new game starts from there.
 			Assert.StartsWith("MainMenu", screens[13]);
