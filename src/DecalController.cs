@@ -288,7 +288,7 @@ public class DecalController : MonoBehaviour
 					DecalProjector projector = this.m_BuildingDecalProjectors[i].DecalProjector;
 					this.m_BuildingDecalProjectors.RemoveAt(i);
 					this.m_BuildingDecalsMesh.RemoveProjector(projector);
-					return;
+					break;
 				}
 				// Logs not-found only when the last entry doesn't match; an empty list logs
 				// nothing.
