@@ -16,6 +16,7 @@ public class EventLogManager
 	
 	private float m_eventGuiUpdateCounter = 0.0f;
 	private float m_eventGuiUpdateLimit = 0.5f;
+	private bool m_eventGuiUpdatePending = false;
 	
 	
 	private bool DISABLE_EVENTS	= false;
@@ -72,17 +73,21 @@ public class EventLogManager
 	}
 	
 	/// <summary>
-	/// Refreshes the GUI only if half a second has built up; the counter is reset either way, so
-	/// calls made sooner are dropped rather than deferred.
+	/// Refreshes the GUI only if half a second has built up; the counter is reset on refresh, and
+	/// calls made sooner are deferred until the limit is reached.
 	/// </summary>
 	public void UpdateEvents ()
 	{
 		if (m_eventGuiUpdateCounter >= m_eventGuiUpdateLimit)
 		{
 			GameManager.GetCurrentGameManager.UpdateEventGui();
-		}		
-		
-		m_eventGuiUpdateCounter = 0.0f;
+			m_eventGuiUpdateCounter = 0.0f;
+			m_eventGuiUpdatePending = false;
+		}
+		else
+		{
+			m_eventGuiUpdatePending = true;
+		}
 	}
 	
 	/// <summary>
@@ -95,6 +100,11 @@ public class EventLogManager
 		if (m_eventGuiUpdateCounter < m_eventGuiUpdateLimit)
 		{
 			m_eventGuiUpdateCounter += 1.0f * deltaTime;
+		}
+		
+		if (m_eventGuiUpdatePending && m_eventGuiUpdateCounter >= m_eventGuiUpdateLimit)
+		{
+			UpdateEvents();
 		}
 	}
 	
