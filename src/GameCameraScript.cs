@@ -540,10 +540,10 @@ public class GameCameraScript : MonoBehaviour
     public void MoveCameraToNewPosition(Vector3 _position)
     {
         m_cameraTarget.transform.LookAt(_position);
-        // The target's look rotation is negated to turn it into the orbit angles used by
+        // The target's look rotation is reversed to turn it into the orbit angles used by
         // CameraUpdate, which places the camera behind the target.
-        m_rotationX = -m_cameraTarget.transform.rotation.eulerAngles.x;
-        m_rotationY = -m_cameraTarget.transform.rotation.eulerAngles.y;
+        m_rotationX = -Mathf.DeltaAngle(0f, m_cameraTarget.transform.rotation.eulerAngles.x);
+        m_rotationY = Mathf.Repeat(m_cameraTarget.transform.rotation.eulerAngles.y + 180f, 360f);
         m_currentCameraDistance = Vector3.Distance(_position, m_cameraTarget.transform.position);
     }
 
