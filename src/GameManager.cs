@@ -1001,7 +1001,7 @@ public class GameManager
         // combinedMaterials is added up here but is not used in the result.
         for (int z = 0; z < cities.Count; z++)
         {
-            combinedMaterials += m_allPlayerPlanets[z].GetComponent<CelestialBody>().GetCurrentMaterialPool();
+            combinedMaterials += cities[z].GetComponent<CelestialBody>().GetCurrentMaterialPool();
         }
         combinedMaterials += player.GetPlayerPlanet().GetComponent<CelestialBody>().GetCurrentMaterialPool();
         combinedMaterials += player.GetPlayerMaterial();
