@@ -15,12 +15,12 @@ public class InGameOptionsMenu : MonoBehaviour
 
     public void HideSoundSliders()
     {
-        GraphicStuff.GetComponent<VolumeSliders>().HideVolumeSlider(true);
+        VolumeSliders.GetComponent<VolumeSliders>().HideVolumeSlider(true);
     }
 
     public void HideGraphicsSettings()
     {
-        VolumeSliders.GetComponent<GraphicsOptions>().HideGraphicSettings(true);
+        GraphicStuff.GetComponent<GraphicsOptions>().HideGraphicSettings(true);
     }
 
     /// <summary>
