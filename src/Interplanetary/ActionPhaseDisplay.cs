@@ -651,10 +651,10 @@ namespace Interplanetary
 		private void CleanUp()
 		{
 			//Destroy projectiles left in the displayed solar system.
-			applyProjectileDestructionForPointInTime(m_actionPhaseAge);
+			applyProjectileDestructionForPointInTime(float.MaxValue);
 
-			// This runs after the destruction pass above, which uses the age from before this
-			// line. Setting MaxValue makes any later timed check treat every event as due.
+			// This runs after the destruction pass above, which applies every remaining event
+			// whatever its time. Setting MaxValue makes any later timed check treat every event as due.
 			m_actionPhaseAge = float.MaxValue;
 			m_shots.Clear();
 			m_timeStampedProjectileStates.Clear();
