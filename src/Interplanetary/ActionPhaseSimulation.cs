@@ -208,10 +208,9 @@ namespace Interplanetary
 			while(m_actionPhaseAge - intialTimeStamp < timeStep)
 			{
 				m_actionPhaseAge += Time.fixedDeltaTime;
-				// Elapsed is never reset inside the loop, so each pass adds the whole running
-				// total again. The sum grows roughly quadratically with the number of passes, and
-				// the budget check trips sooner than wall time alone would suggest.
-				m_millisecondsSpentProcessing += m_clock.Elapsed.Milliseconds;
+				// Elapsed is never reset inside the loop, so it already holds the whole running
+				// total in milliseconds for this call.
+				m_millisecondsSpentProcessing = (int)m_clock.ElapsedMilliseconds;
 
 				foreach (GameObject planet in m_planetsToTrack)
 				{
