@@ -58,7 +58,7 @@ namespace Interplanetary
 			// shorter one leaves the trailing slots untouched.
 			for(int i = 0; i < _networkUpgrades.Length; i++)
 			{
-				m_upgradeSlots[i] = _networkUpgrades[i].CopyNode();
+				m_upgradeSlots[i] = _networkUpgrades[i] != null ? _networkUpgrades[i].CopyNode() : null;
 			}
 		}
 
