@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Net;
 using System.Net.Security;
 using Interplanetary.Internal;
@@ -92,7 +93,7 @@ namespace Interplanetary
             {
                 // F6 gives six decimals, for example "(1.000000, 2.500000, 0.000000)", which
                 // vector3FromString reads back in.
-                return vector.ToString("F6");
+                return string.Format(CultureInfo.InvariantCulture, "({0:F6}, {1:F6}, {2:F6})", vector.x, vector.y, vector.z);
             };
 
             JsConfig<Vector3>.DeSerializeFn = delegate(string vectorString)
@@ -103,7 +104,7 @@ namespace Interplanetary
             
             JsConfig<Quaternion>.SerializeFn = delegate(Quaternion quaternion)
             {
-                return quaternion.ToString("F6");
+                return string.Format(CultureInfo.InvariantCulture, "({0:F6}, {1:F6}, {2:F6}, {3:F6})", quaternion.x, quaternion.y, quaternion.z, quaternion.w);
             };
 
             JsConfig<Quaternion>.DeSerializeFn = delegate(string quaternionString)
@@ -124,16 +125,16 @@ namespace Interplanetary
             // Split in to tokens.
             String[] components = noParenthesis.Split(new char[] { ',' });
 
-            // float.Parse uses the current culture, so a culture with a comma decimal separator
-            // would split the numbers wrongly.
-            float x = float.Parse(components[0]);
-            float y = float.Parse(components[1]);
-            float z = float.Parse(components[2]);
+            // Numbers are written and read with the invariant culture, so the decimal separator
+            // is always a dot and never clashes with the component separator.
+            float x = float.Parse(components[0], CultureInfo.InvariantCulture);
+            float y = float.Parse(components[1], CultureInfo.InvariantCulture);
+            float z = float.Parse(components[2], CultureInfo.InvariantCulture);
             return new Vector3(x, y, z);
         }
 
         /// <summary>
-        /// Expects the form "(x, y, z, w)", matching the Quaternion.ToString("F6") output above.
+        /// Expects the form "(x, y, z, w)", matching the quaternion output above.
         /// </summary>
         private static Quaternion quaternionFromString(string data)
         {
@@ -143,10 +144,10 @@ namespace Interplanetary
             // Split in to tokens.
             String[] components = noParenthesis.Split(new char[] { ',' });
 
-            float x = float.Parse(components[0]);
-            float y = float.Parse(components[1]);
-            float z = float.Parse(components[2]);
-            float w = float.Parse(components[3]);
+            float x = float.Parse(components[0], CultureInfo.InvariantCulture);
+            float y = float.Parse(components[1], CultureInfo.InvariantCulture);
+            float z = float.Parse(components[2], CultureInfo.InvariantCulture);
+            float w = float.Parse(components[3], CultureInfo.InvariantCulture);
             return new Quaternion(x, y, z, w);
         }
     }
