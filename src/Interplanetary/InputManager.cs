@@ -41,6 +41,7 @@ namespace Interplanetary
         /// Track double clicks so that single clicks can be filtered if we detect a double click.
         /// </summary>
         private static bool m_doubleClicked = false;
+        private static int m_pendingLeftClicks = 0;
 
         /// <summary>
         /// Track if mouse has been dragged so that mouse button command states are only triggered if button
@@ -142,6 +143,7 @@ namespace Interplanetary
                 {
                     // This check always passes, because the enclosing condition already requires
                     // isDown.
+                    m_pendingLeftClicks++;
                     if (isDown)
                     {
                         m_specialCommandStates[SpecialCommand.INSTANT_CLICK] = true;
@@ -155,7 +157,7 @@ namespace Interplanetary
 
         /// <summary>
         /// Runs 0.25 s after the press. If a double click came first, LEFT_CLICK is skipped and the
-        /// flag is cleared for the next press.
+        /// flag is cleared once no other press is still waiting.
         /// </summary>
         private void activateLeftClick()
         {
@@ -165,7 +167,11 @@ namespace Interplanetary
                 {
                     m_specialCommandStates[SpecialCommand.LEFT_CLICK] = true;
                 }
-                m_doubleClicked = false;
+                if (--m_pendingLeftClicks <= 0)
+                {
+                    m_pendingLeftClicks = 0;
+                    m_doubleClicked = false;
+                }
                 // Blocks resets until the next InputManagerUpdate, so a click set between frames
                 // stays visible to one logic update.
                 m_canResetSpecialStates = false;
@@ -497,9 +503,10 @@ namespace Interplanetary
         {
             // Clear last configuration data.
             m_keyCommands.Clear();
-            // Only the key and axis maps are cleared. Special bindings from an earlier load stay
-            // unless the new file overwrites them.
+            // All four binding maps are cleared, so no binding from an earlier load stays.
             m_axisCommands.Clear();
+            m_specialCommands.Clear();
+            m_specialAxes.Clear();
 
             // Only the first data column is read, looked up by each command's file ID.
             DataTable table = FileReader.GetFirstDataColumnOfTable(filepath);
@@ -613,6 +620,7 @@ namespace Interplanetary
             // Both dictionaries are rebuilt from the new axis map, so every axis key exists before
             // CommandPressed reads it.
             updateAxisStates();
+            updateAxisStates();
         }
 
         /// <summary>
@@ -633,6 +641,7 @@ namespace Interplanetary
             // Reset axis states in case they are affected by different command mapping.
             m_axisStates.Clear();
             m_oldAxisStates.Clear();
+            updateAxisStates();
             updateAxisStates();
         }
 
