@@ -271,6 +271,35 @@ namespace Game.Tests
 			}
 		}
 
+		// Job 4 with three players: Bob and the host end the turn, and Cy, the one they wait for, leaves;
+		// the turn goes on without him.
+		[Fact]
+		public void TheTurnGoesOnWhenTheLastPlayerWaitedForLeaves()
+		{
+			using (Side host = new Side())
+			using (Side guest = new Side())
+			using (Side third = new Side())
+			{
+				Host(host, "Gamma", "Ann", "");
+				guest.Do("click LAN", "type PlayerName Bob");
+				third.Do("click LAN", "type PlayerName Cy");
+				Pump(() => guest.Screen.Contains("label: Gamma - Ann (1)\n") && third.Screen.Contains("label: Gamma - Ann (1)\n"), "the session was not listed", host, guest, third);
+				Pump(10, host, guest, third);
+				guest.Do("click Gamma", "click JoinGame", "run 2");
+				Pump(() => host.Screen.Contains("label: Bob\n"), "the host did not list Bob", host, guest, third);
+				third.Do("click Gamma", "click JoinGame", "run 2");
+				Pump(() => host.Screen.Contains("label: Cy\n"), "the host did not list Cy", host, guest, third);
+				host.Do("click StartGame");
+				Pump(() => host.Screen.Contains("label: End turn\n") && guest.Screen.Contains("label: End turn\n") && third.Screen.Contains("label: End turn\n"), "the first turn did not start on all three", host, guest, third);
+				guest.Do("click EndTurn", "click EndTurn");
+				host.Do("click EndTurn", "click EndTurn");
+				Pump(10, host, guest, third);
+				Assert.Contains("Waiting for other players...", host.Screen);
+				third.Quit();
+				Pump(() => host.Screen.Contains("label: Turn: 3\n") && guest.Screen.Contains("label: Turn: 3\n"), "the next round did not start", host, guest);
+			}
+		}
+
 		// Job 5: chat both ways (the guest's closed chat box shows the new message icon); then the guest
 		// quits, and the host is told the connection to the other player was lost (a plain disconnect ends
 		// the game in DisconnectedDialog), whose button leads back to the main menu.

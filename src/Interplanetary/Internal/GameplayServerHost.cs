@@ -191,6 +191,7 @@ namespace Interplanetary.Internal
                                                     }                                                    
                                                 ));
 
+            removeReadyPlayer(disconnectedPlayerId);
             //We need to remove all saved messages from this player as we are removing it from the server. If we don't do it here, the server will crash
             //when he invokes m_responses.add()
             removeGameplayMessagesFrom(disconnectedPlayerId);
@@ -205,6 +206,7 @@ namespace Interplanetary.Internal
                                                     }
                                                 ));
 
+            removeReadyPlayer(defeatedPlayerId);
             //We need to remove all saved messages from this player as we are removing it from the server. If we don't do it here, the server will crash
             //when he invokes m_responses.add()
             removeGameplayMessagesFrom(defeatedPlayerId);
@@ -219,6 +221,7 @@ namespace Interplanetary.Internal
                                                     }
                                                 ));
 
+            removeReadyPlayer(surrenderedPlayerId);
             //We need to remove all saved messages from this player as we are removing it from the server. If we don't do it here, the server will crash
             //when he invokes m_responses.add()
             removeGameplayMessagesFrom(surrenderedPlayerId);
@@ -357,6 +360,29 @@ namespace Interplanetary.Internal
         private void handlePlayerEndingTurn()
         {
             m_numberOfReadyPlayers++;
+            checkAllPlayersEndedTurn();
+        }
+
+        /// <summary>
+        /// A player who leaves after ending the turn is no longer counted as ready, and the ones
+        /// left are checked again, so the turn does not wait for a player who is gone.
+        /// </summary>
+        private void removeReadyPlayer(Identifier playerId)
+        {
+            if (!m_processingTurn && m_messagesReceived.Exists(delegate(GameplayMessage _message) {
+                    return _message.Type == MessageType.END_OF_TURN && _message.SendingPlayerId.Equals(playerId);
+                }))
+            {
+                m_numberOfReadyPlayers--;
+            }
+            checkAllPlayersEndedTurn();
+        }
+
+        /// <summary>
+        /// Starts processing when the players counted as ready cover the guests and the host.
+        /// </summary>
+        private void checkAllPlayersEndedTurn()
+        {
             // The "+ 1" counts the host. Example: 3 guests need 4 END_OF_TURN counts. Using ">="
             // still triggers if a player left after the count went up.
             if (m_numberOfReadyPlayers >= m_guestPlayers.Count + 1)
