@@ -665,9 +665,14 @@ namespace Interplanetary.Internal
                         // send it, once.
                         queuedMessage.sending = true;
 
-                        m_peer.SendMessage(queuedMessage.msg, queuedMessage.recipient, NetDeliveryMethod.ReliableOrdered);
-
-                        m_messageQueue.Remove(queuedMessage);
+                        try
+                        {
+                            m_peer.SendMessage(queuedMessage.msg, queuedMessage.recipient, NetDeliveryMethod.ReliableOrdered);
+                        }
+                        finally
+                        {
+                            m_messageQueue.Remove(queuedMessage);
+                        }
                     }
                 }
 
