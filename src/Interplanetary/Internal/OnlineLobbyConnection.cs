@@ -290,11 +290,11 @@ namespace Interplanetary.Internal
 
         /// <summary>
         /// Sends one message per call so a backlog drains at one message per frame in order. If the
-        /// server is not connected SendMessage only logs, so the dequeued message is lost.
+        /// server is not connected the message stays buffered for a later call.
         /// </summary>
         private void sendBufferedServerMessages()
         {
-            if (m_bufferedOutGoingMessages.Count > 0)
+            if (m_bufferedOutGoingMessages.Count > 0 && this.ServerConnection != null)
             {
                 this.SendMessage(m_bufferedOutGoingMessages[0]);
                 m_bufferedOutGoingMessages.Remove(m_bufferedOutGoingMessages[0]);
