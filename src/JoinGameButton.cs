@@ -45,6 +45,12 @@ public class JoinGameButton : MonoBehaviour
 
         m_transition.SessionLobby = MainLobbyGUI.JoinGame(currentSessionId, System.Environment.UserName);
 
+        // A session that is no longer listed gives no lobby, and the player stays in the list.
+        if (m_transition.SessionLobby == null)
+        {
+            return;
+        }
+
         NGUITools.Broadcast("End");
         Application.LoadLevel(SceneToLoadOnClick);
     }

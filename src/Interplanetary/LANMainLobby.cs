@@ -161,6 +161,7 @@ namespace Interplanetary
             if (lobbyWithConnection == null)
             {
                 m_logger.BufferError("Tried to join a session with an ID that wasn't found in the collection of created session lobbies.");
+                return null;
             }
             lobbyWithConnection.LocalPlayer = localPlayer;
             session.AddPlayer(localPlayer);
