@@ -227,7 +227,7 @@ namespace Interplanetary
     			}
     			ct.Normalize();
 
-    			float r = (sid1 - 1) * _pi2 * Mathf.Rad2Deg;
+    			float r = (sid1 - 1) / (_pi2 * Mathf.Rad2Deg);
 
     			for (int j = 0; j < sid1; j++)
     			{
@@ -236,8 +236,7 @@ namespace Interplanetary
     				_tmp.name = "_tmpTransform";
     				_tmp.Translate(_tra[i]);
     				_tmp.Translate(ct * _siz);
-    				// j/r is a tiny angle, for example 1/(4*360) degrees with 4 sides, so the ring
-    				// barely rotates.
+    				// j/r steps the angle in degrees so the ring spans a full 360 degrees.
     				_tmp.RotateAround(_tra[i], -t, j / r);
 
     				vert[n] = new Vector3(_tmp.position.x, _tmp.position.y, _tmp.position.z);
