@@ -30,8 +30,9 @@ namespace Interplanetary
                 l_upgradeNode.Icon = l_upgradeRow.GetStringValue("Icon");
                 l_upgradeNode.Description = l_upgradeRow.GetStringValue("Description");
 
-                // Material_cost_remove has no assignment here, so it keeps its default of zero.
+                // Material_cost_remove is read from the row like the other removal costs.
                 l_upgradeNode.Material_cost_build = l_upgradeRow.GetIntValue("Material_cost_build");
+                l_upgradeNode.Material_cost_remove = l_upgradeRow.GetIntValue("Material_cost_remove");
                 l_upgradeNode.Material_extract_type1_turn = l_upgradeRow.GetIntValue("Material_extract_type1_turn");
                 l_upgradeNode.Material_extract_type2_turn = l_upgradeRow.GetIntValue("Material_extract_type2_turn");
                 l_upgradeNode.Material_extract_type3_turn = l_upgradeRow.GetIntValue("Material_extract_type3_turn");
