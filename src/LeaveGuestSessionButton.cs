@@ -19,6 +19,10 @@ public class LeaveGuestSessionButton : MonoBehaviour
 	
 	public void Return()
 	{
+		if (!gameObject.GetComponent<UIButton>().isEnabled)
+		{
+			return;
+		}
 		OnClick();
 	}
 	
