@@ -48,6 +48,7 @@ public class LocalisationManager : MonoBehaviour
         else
         {
             localisation = Localisation.Localisation_Language_English;
+            m_CurrentTranslation = EnglishTranslation;
             Debug.Log("Localisation setting wasn't found, using default");
         }
         LocalisationBuilder.BuildDictionary(localisation);
