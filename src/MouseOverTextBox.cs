@@ -79,7 +79,7 @@ public class MouseOverTextBox : MonoBehaviour
 
 		if(overBorderX && overBorderY)
 		{
-			gameObject.transform.localPosition = new Vector3(m_scaleMouseX - backgroundWidth,-m_scaleScreenHeight+m_scaleMouseY+m_scaleBGHeight,-4.0f);
+			gameObject.transform.localPosition = new Vector3(m_scaleMouseX - backgroundWidth,-m_scaleScreenHeight+m_scaleMouseY+backgroundHeight,-4.0f);
 		}
 		else if(overBorderX)
 		{
@@ -87,7 +87,7 @@ public class MouseOverTextBox : MonoBehaviour
 		}
 		else if(overBorderY)
 		{
-			gameObject.transform.localPosition = new Vector3(m_scaleMouseX,-m_scaleScreenHeight+m_scaleMouseY+m_scaleBGHeight,-4.0f);
+			gameObject.transform.localPosition = new Vector3(m_scaleMouseX,-m_scaleScreenHeight+m_scaleMouseY+backgroundHeight,-4.0f);
 		}
 		else
 		{
