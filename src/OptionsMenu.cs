@@ -44,12 +44,12 @@ public class OptionsMenu : MonoBehaviour
 
     public void HideSoundSliders()
     {
-        GraphicStuff.GetComponent<VolumeSliders>().HideVolumeSlider(true);
+        VolumeSliders.GetComponent<VolumeSliders>().HideVolumeSlider(true);
     }
 
     public void HideGraphicsSettings()
     {
-        VolumeSliders.GetComponent<GraphicsOptions>().HideGraphicSettings(true);
+        GraphicStuff.GetComponent<GraphicsOptions>().HideGraphicSettings(true);
     }
 
     /// <summary>
