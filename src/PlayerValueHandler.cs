@@ -55,7 +55,7 @@ internal class PlayerValueHandler
             m_projectList[i].isEnabled = false;
             if (IsListIncluded(m_projectList[i].buildReqIDList, m_buildingIDList) &&
                 IsListIncluded(m_projectList[i].techReqIDList, m_researchedIDList) &&
-                IsListIncluded(m_buildingList[i].projectReqIDList, m_activeProjectList))
+                IsListIncluded(m_projectList[i].projectReqIDList, m_activeProjectList))
             {
                 m_projectList[i].isEnabled = true;
             }
