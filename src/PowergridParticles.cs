@@ -36,11 +36,13 @@ public class PowergridParticles : MonoBehaviour {
 		
 		// Five yellow keys whose alpha rises to full at the middle and falls back again, so each
 		// particle fades in and out.
-		m_particleAnimator.colorAnimation[0] = new Color(1,1,0,0.039215688f);
-		m_particleAnimator.colorAnimation[1] = new Color(1,1,0,0.7058824f);
-		m_particleAnimator.colorAnimation[2] = new Color(1,1,0,1);
-		m_particleAnimator.colorAnimation[3] = new Color(1,1,0,0.7058824f);
-		m_particleAnimator.colorAnimation[4] = new Color(1,1,0,0.039215688f);
+		Color[] colorAnimation = m_particleAnimator.colorAnimation;
+		colorAnimation[0] = new Color(1,1,0,0.039215688f);
+		colorAnimation[1] = new Color(1,1,0,0.7058824f);
+		colorAnimation[2] = new Color(1,1,0,1);
+		colorAnimation[3] = new Color(1,1,0,0.7058824f);
+		colorAnimation[4] = new Color(1,1,0,0.039215688f);
+		m_particleAnimator.colorAnimation = colorAnimation;
 		
 		m_particleRenderer.material = ParticleMaterial;	
 		
