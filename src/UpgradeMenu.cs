@@ -287,9 +287,9 @@ public class UpgradeMenu : MonoBehaviour {
         }
         else
         {
-            // The collider follows showCancel even when the button is invisible, because the
-            // upgrade is not the one in the slot.
-            UpgradeCancelBG.GetComponent<BoxCollider>().enabled = showCancel;
+            // The collider is only enabled when the button is visible, that is when the
+            // upgrade is the one in the slot and showCancel is set.
+            UpgradeCancelBG.GetComponent<BoxCollider>().enabled = isUpgradeInSlot(selectedUpgrade) && showCancel;
             if (isUpgradeInSlot(selectedUpgrade) && showCancel)
             {
                 UpgradeCancelBG.alpha = 0.55f;
