@@ -168,8 +168,17 @@ public class ViewManager
                 }
             }
 
-            // Indexing throws if there are no non-active player planets or if the list shrank
-            // below the saved counter.
+            // With no non-active player planets there is nothing to view; a counter beyond a
+            // shrunk list wraps to 0.
+            if (GameManager.GetCurrentGameManager.GetNonActivePlayerPlanets().Count == 0)
+            {
+                m_skipIntelPlayerChange = false;
+                return;
+            }
+            if (m_intelPlanetCounter >= GameManager.GetCurrentGameManager.GetNonActivePlayerPlanets().Count)
+            {
+                m_intelPlanetCounter = 0;
+            }
             Vector3 _newCameraTarget = GameManager.GetCurrentGameManager.GetNonActivePlayerPlanets()[m_intelPlanetCounter].transform.position;
 
             if (m_intelViewPlayer == null)
@@ -502,8 +511,8 @@ public class ViewManager
         {
             if (!m_currentPlacementBuilding.GetComponent<BaseBuilding>().IsColliding() && m_isValidBuildingPlacement)
             {
-                // Any exception aborts the build silently; later steps, including resource costs,
-                // are skipped if an earlier one throws.
+                // Any exception aborts the build and is logged; later steps, including resource
+                // costs, are skipped if an earlier one throws.
                 try
                 {
                     Interplanetary.Identifier _parentPlanetID = m_buildingRayHit.transform.gameObject.GetComponent<CelestialBody>().PlanetNetworkID;
@@ -523,9 +532,9 @@ public class ViewManager
                     GameManager.GetCurrentGameManager.GetActivePlayer().GetPlayerPlanet().GetComponent<CelestialBody>().UpdatePlanetPowerIcons(GameManager.GetCurrentGameManager.GetActivePlayer().GetPlayerPlanet().GetComponent<PlayerPlanetScript>().GetBuildinglist());
                     GUI_Manager.GetInstance().GetBuildUI().UpdateBuildingButtons();
                 }
-                catch
+                catch (System.Exception e)
                 {
-                    
+                    Debug.LogException(e);
                 }
                 
             }
