@@ -176,6 +176,13 @@ public class WeaponlistButtonScript : MonoBehaviour {
     public void CheckWeaponResources() {
         if (checkRecources()) {
             BackgroundSprite.alpha = 1.0f;
+            UIButton button = this.gameObject.GetComponent<UIButton>();
+            Color restored = button.defaultColor;
+            restored.a = 1.0f;
+            button.defaultColor = restored;
+            restored = button.hover;
+            restored.a = 1.0f;
+            button.hover = restored;
             WeaponIconSprite.alpha = 1.0f;
             EnergyIconSprite.alpha = 1.0f;
             WeaponStatusIconSprite.alpha = 0.6f;

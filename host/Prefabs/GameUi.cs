@@ -407,6 +407,7 @@ namespace GameHost.Prefabs
 			w.WeaponlistGrid.AddComponent<UIGrid>().arrangement = UIGrid.Arrangement.Vertical;
 			GameObject button = Kit.Prefab("WeaponButton");
 			Collider(button, 200f, 40f);
+			button.AddComponent<UIButton>();
 			WeaponlistButtonScript b = button.AddComponent<WeaponlistButtonScript>();
 			b.BackgroundSprite = Kit.Sprite(button, "Background", "weapon_button");
 			b.WeaponIconSprite = Kit.Sprite(button, "WeaponIcon", "");
