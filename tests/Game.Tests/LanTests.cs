@@ -119,7 +119,6 @@ namespace Game.Tests
 			Assert.Contains("scene: LANHostLobby", side.Screen);
 		}
 
-		// Job 1.
 		[Fact]
 		public void TheBrowserListsAHostedSessionAndRefreshFindsIt()
 		{
@@ -142,7 +141,6 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 2.
 		[Fact]
 		public void APlayerJoinsAProtectedSessionAndLeavesIt()
 		{
@@ -197,7 +195,7 @@ namespace Game.Tests
 			Pump(() => host.Screen.Contains("label: End turn\n") && guest.Screen.Contains("label: End turn\n"), "the first turn did not start on both", host, guest);
 		}
 
-		// Job 3 beside a player who only browses the LAN list, with a guest who had opened it before.
+		// The game starts beside a player who only browses the LAN list, with a guest who had opened it before.
 		[Fact]
 		public void TheGameStartsBesideAnOpenLanList()
 		{
@@ -224,7 +222,6 @@ namespace Game.Tests
 			return string.Join(", ", Array.FindAll(all, n => !probed.Contains("no active object: " + n + "\n")));
 		}
 
-		// Job 3.
 		[Fact]
 		public void TheHostStartsTheGameOnBothSides()
 		{
@@ -241,7 +238,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 4: the guest ends its turn and waits; the host ends its turn; the action phase data
+		// The guest ends its turn and waits; the host ends its turn; the action phase data
 		// reaches the guest, both play it and both start round 3 with the other's turn end in the chat.
 		[Fact]
 		public void TurnsCrossTheNetwork()
@@ -271,7 +268,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 4 with three players: Bob and the host end the turn, and Cy, the one they wait for, leaves;
+		// With three players, Bob and the host end the turn, and Cy, the one they wait for, leaves;
 		// the turn goes on without him.
 		[Fact]
 		public void TheTurnGoesOnWhenTheLastPlayerWaitedForLeaves()
@@ -300,7 +297,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 5: chat both ways (the guest's closed chat box shows the new message icon); then the guest
+		// Chat both ways (the guest's closed chat box shows the new message icon); then the guest
 		// quits, and the host is told the connection to the other player was lost (a plain disconnect ends
 		// the game in DisconnectedDialog), whose button leads back to the main menu.
 		[Fact]
@@ -329,7 +326,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 5's win: with no starting cities, the host is out after the first action phase and sees
+		// The win: with no starting cities, the host is out after the first action phase and sees
 		// DefeatScreen, whose button leads back; it leaves the game beaten, and the guest, told so
 		// before its own action phase ends, wins.
 		[Fact]
