@@ -141,9 +141,9 @@ namespace Interplanetary
                 // This is set regardless of the clicks - so it will also activate when double clicking, and this is on purpose.
                 lock (m_specialCommandAccess)
                 {
+                    m_pendingLeftClicks++;
                     // This check always passes, because the enclosing condition already requires
                     // isDown.
-                    m_pendingLeftClicks++;
                     if (isDown)
                     {
                         m_specialCommandStates[SpecialCommand.INSTANT_CLICK] = true;
