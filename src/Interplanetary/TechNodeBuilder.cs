@@ -65,87 +65,87 @@ namespace Interplanetary
         /// </summary>
         static Dictionary<string, float> CheckUnlocks(TechNode node)
         {
-            // Dictionary.Add throws ArgumentException when the key is already present. So each row
-            // may have at most one positive value per category. For example, a node with both
-            // Science modifier 0.1 and Science yield 2 would throw here.
+            // A category keeps its first positive value; a later one of the same category is not
+            // added. For example, a node with both Science modifier 0.1 and Science yield 2 shows
+            // the modifier.
             Dictionary<string, float> returnDict = new Dictionary<string, float>();
             if (node.pop_global_mod > 0)
             {
-                returnDict.Add("Population Growth", node.pop_global_mod);
+                returnDict.TryAdd("Population Growth", node.pop_global_mod);
             }
             if (node.pop_global_yield > 0)
             {
                 // The int yield is widened to float, so yields and modifiers share one value type
                 // in the dictionary.
-                returnDict.Add("Population Growth", node.pop_global_yield);
+                returnDict.TryAdd("Population Growth", node.pop_global_yield);
             }
             if (node.pop_growth_global_mod > 0)
             {
-                returnDict.Add("Population Growth", node.pop_growth_global_mod);
+                returnDict.TryAdd("Population Growth", node.pop_growth_global_mod);
             }
             if (node.science_global_mod > 0)
             {
-                returnDict.Add("Science", node.science_global_mod);
+                returnDict.TryAdd("Science", node.science_global_mod);
             }
             if (node.science_global_yield > 0)
             {
-                returnDict.Add("Science", node.science_global_yield);
+                returnDict.TryAdd("Science", node.science_global_yield);
             }
             if (node.int_global_mod > 0)
             {
-                returnDict.Add("Intelligence", node.int_global_mod);
+                returnDict.TryAdd("Intelligence", node.int_global_mod);
             }
             if (node.int_global_yield > 0)
             {
-                returnDict.Add("Intelligence", node.int_global_yield);
+                returnDict.TryAdd("Intelligence", node.int_global_yield);
             }
             if (node.counterint_global_mod > 0)
             {
-                returnDict.Add("Counter Intelligence", node.counterint_global_mod);
+                returnDict.TryAdd("Counter Intelligence", node.counterint_global_mod);
             }
             if ( node.counterint_global_yield > 0)
             {
-                returnDict.Add("Counter Intelligence", node.counterint_global_yield);
+                returnDict.TryAdd("Counter Intelligence", node.counterint_global_yield);
             }
             if (node.production_global_modifier > 0)
             {
-                returnDict.Add("Production", node.production_global_modifier);
+                returnDict.TryAdd("Production", node.production_global_modifier);
             }
             if (node.production_global_yield > 0)
             {
-                returnDict.Add("Production", node.production_global_yield);
+                returnDict.TryAdd("Production", node.production_global_yield);
             }
             if (node.material_cost_modifier > 0)
             {
-                returnDict.Add("Material", node.material_cost_modifier);
+                returnDict.TryAdd("Material", node.material_cost_modifier);
             }
             if (node.material_global_modifier > 0)
             {
-                returnDict.Add("Material", node.material_global_modifier);
+                returnDict.TryAdd("Material", node.material_global_modifier);
             }
             if (node.material_yield > 0)
             {
-                returnDict.Add("Material", node.material_yield);
+                returnDict.TryAdd("Material", node.material_yield);
             }
             if (node.energy_cost_modifier > 0)
             {
-                returnDict.Add("Energy", node.energy_cost_modifier);
+                returnDict.TryAdd("Energy", node.energy_cost_modifier);
             }
             if (node.energy_global_modifier > 0)
             {
-                returnDict.Add("Energy", node.energy_global_modifier);
+                returnDict.TryAdd("Energy", node.energy_global_modifier);
             }
             if (node.energy_yield > 0)
             {
-                returnDict.Add("Energy", node.energy_yield);
+                returnDict.TryAdd("Energy", node.energy_yield);
             }
             if (node.morale_global_modifier > 0)
             {
-                returnDict.Add("Morale", node.morale_global_modifier);
+                returnDict.TryAdd("Morale", node.morale_global_modifier);
             }
             if (node.morale_global_yield > 0)
             {
-                returnDict.Add("Morale", node.morale_global_yield);
+                returnDict.TryAdd("Morale", node.morale_global_yield);
             }
             return returnDict;
         }

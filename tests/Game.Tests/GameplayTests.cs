@@ -86,16 +86,18 @@ namespace Game.Tests
 		// Round 2 for Alice: the railgun from the targeting view at Bob's planet.
 		internal const string AliceFires = "key T\nrun 60\nclick Weapon1\nrun 5\npoint \"PlayerPlanet 2\"\nrun 5\n" + WorldClick;
 
-		// Alice builds a railgun by her city and researches Materials (+10% material); both end their
-		// turns. After the action phase the railgun is built and the research done; she fires at Bob's
-		// planet. The slug hits, Bob's cities fall to ruins, he is out and Alice has won.
+		// Alice builds a railgun by her city and researches Materials (+10% material, and a morale
+		// modifier beside a morale yield, of which the modifier is shown); both end their turns. After
+		// the action phase the railgun is built and the research done; she fires at Bob's planet. The
+		// slug hits, Bob's cities fall to ruins, he is out and Alice has won.
 		[Fact]
 		public void ATwoPlayerGameIsPlayedThroughBuildingResearchAndShotsToVictory()
 		{
 			string output = Run(Start + AliceBuildsARailgun + "screen\n" +
 				"key Y\nrun 30\nclick Materials\nrun 5\nscreen\nclick EndTurn\nrun 2\n" + EndTurn +
 				"until \"Turn: 2\"\nrun 2\nkey T\nrun 60\nscreen\n" + AliceFires + "screen\n" +
-				EndTurn + "screen\n" + EndTurn + "until Victory\nrun 2\nscreen\nclick MainMenu\nscreen\n", Data(Railgun(200, 100)));
+				EndTurn + "screen\n" + EndTurn + "until Victory\nrun 2\nscreen\nclick MainMenu\nscreen\n", Data(Railgun(200, 100).Concat(new[]
+				{ ("tech_tree.txt", "morale_global_modifier", 1, "1.5"), ("tech_tree.txt", "morale_global_yield", 1, "3") }).ToArray()));
 			List<string[]> s = Screens(output);
 
 			Assert.Equal(7, s.Count);
@@ -108,6 +110,7 @@ namespace Game.Tests
 			// Research: Materials is chosen, so one click ends the turn.
 			Assert.Contains("label: Materials", s[1]);
 			Assert.Contains("label: Material Boost: 10 %", s[1]);
+			Assert.Contains("label: Morale Boost: 50 %", s[1]);
 			Assert.Contains("label: 1 turns left", s[1]);
 			// Round 2: the research is done and the cities' 60 material a turn became 66.
 			Assert.Contains("label: Turn: 2", s[2]);
