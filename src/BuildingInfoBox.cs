@@ -98,7 +98,7 @@ public class BuildingInfoBox : MonoBehaviour {
 			// The interception probability is cast to int, which truncates, so 0.75 would show as
 			// 0.
 			productionValue = (int)m_buildingObject.GetComponent<BuildingDefenceSystemScript>().m_interceptionProbability;
-			productionString = locMngr.GetString(Localisation.Text.ui_general_success_rate) + dotToValue +productionValue + turnEnd;
+			productionString = locMngr.GetString(Localisation.Text.ui_general_success_rate) + dotToValue +productionValue + " %";
 		}else if(m_buildingObject.GetComponent<BuildingWeaponSystemScript>()){
 			// Weapon damage lines are fixed text, not localised; a weapon type not listed here
 			// leaves the string empty and no line is added.

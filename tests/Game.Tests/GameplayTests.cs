@@ -201,7 +201,7 @@ namespace Game.Tests
 			Assert.Contains("label: Mine DESTROYED!", s[9]);
 			Assert.Contains("label: Flak DAMAGED!", s[9]);
 			// The damaged flak's inspector shows its interception probability; it is repaired for 10 energy and 20 material.
-			Assert.Contains("label: Success rate: 100 per turn", s[10]);
+			Assert.Contains("label: Success rate: 100 %", s[10]);
 			Assert.Contains(s[10], l => l.StartsWith("label: Hitpoints: ") && l != "label: Hitpoints: 120");
 			Assert.Contains("label: 160", s[10]);
 			Assert.Contains("label: 490", s[10]);
