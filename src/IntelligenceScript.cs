@@ -32,9 +32,9 @@ public class IntelligenceScript : MonoBehaviour {
 			m_activePlayerIntelligence = GUI_Manager.GetInstance ().GetCurrentPlayer ().GetPlayerIntelligence ();
 			m_activePlayerCounterIntelligence = GUI_Manager.GetInstance ().GetCurrentPlayer ().GetPlayerCounterIntelligence ();
 
-			// Vision shows the player's own intelligence minus 100, clamped at zero, e.g. 130
-			// gives 30 and 80 gives 0.
-			m_nonActivePlayerCounterIntelligence = m_activePlayerIntelligence - 100;
+			// Vision shows the player's own intelligence minus the watched enemy's counterintelligence,
+			// clamped at zero, e.g. 130 against 100 gives 30 and 80 against 100 gives 0.
+			m_nonActivePlayerCounterIntelligence = m_activePlayerIntelligence - GameManager.GetCurrentGameManager.CurrentViewManager.GetIntelViewPlayer ().GetPlayerCounterIntelligence ();
 			if (m_nonActivePlayerCounterIntelligence < 0) {
 				m_nonActivePlayerCounterIntelligence = 0;
 			}
