@@ -289,14 +289,14 @@ namespace Interplanetary
 		}
 
 		/// <summary>
-		/// Stops at the first failure, and an empty slot counts as a failure, so any null slot
-		/// makes this return false and leaves later slots untouched.
+		/// Empty slots are passed over. Stops at the first removal that fails, leaving later slots
+		/// untouched.
 		/// </summary>
 		public bool RemoveAllUpgrades()
 		{
 			for(int i = 0; i < m_upgradeSlots.Length; i++)
 			{
-				if(!RemoveUpgrade(i))
+				if(m_upgradeSlots[i] != null && !RemoveUpgrade(i))
 				{
 					return false;
 				}
